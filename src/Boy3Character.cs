@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using BundleManager;
+using static BundleManager;
 
 /// <summary>
 /// Boy3のキャラクタークラス

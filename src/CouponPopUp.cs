@@ -178,7 +178,7 @@ public class CouponPopUp : BCLayer
                 }
                 // The item is equipped only in the BuyItem callback, so equipping waits until the
                 // purchase has finished.
-                Singleton<ShopManager>.Instance.BuyItem(itemID, delegate () { Singleton<ShopManager>.Instance.EquipItem(0, itemID); });
+                Singleton<ShopManager>.Instance.BuyItem(itemID, delegate () { Singleton<ShopManager>.Instance.EquipItem(0, itemID, null); });
                 Singleton<MasterPopUpManager>.Instance.NoticePopUpOpen(TransLanguageManager.Instance.getTranslateText("FULL_ATTRACTION") + " +" + Singleton<ShopManager>.Instance.getShopItemData[itemID].charisma);
                 Singleton<MasterPopUpManager>.Instance.NoticePopUpOpen(string.Format("+{0} {1}", goldCount, TransLanguageManager.Instance.getTranslateText("GOLD")));
                 break;

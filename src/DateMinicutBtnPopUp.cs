@@ -1,5 +1,5 @@
 using UnityEngine;
-using BundleManager;
+using static BundleManager;
 
 /// <summary>
 /// Shows a date mini-cut image from the minicut bundle instead of the illustration prefab used by

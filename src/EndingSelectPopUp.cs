@@ -1,5 +1,5 @@
 using UnityEngine;
-using BundleManager;
+using static BundleManager;
 
 /// <summary>
 /// Shows the picture for one ending, and the animation that goes with it, before the player

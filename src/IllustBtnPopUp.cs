@@ -1,5 +1,5 @@
 using UnityEngine;
-using BundleManager;
+using static BundleManager;
 
 /// <summary>
 /// Shows an illustration, with its prefab and a share sprite, from the illust bundle.

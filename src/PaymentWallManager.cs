@@ -185,7 +185,7 @@ public class PaymentWallManager : Singleton<PaymentWallManager> {
     public void InappPurchase(string _id) {
         
 
-	    int termsCheckFlag = PlayerPrefs.GetInt("TermsCheckFlagKey",0);
+	    int termsCheckFlag = PlayerPrefs.GetInt(TermsCheckFlagKey,0);
     
         if(termsCheckFlag == 0)
         {

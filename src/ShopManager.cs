@@ -1,4 +1,4 @@
-using BundleManager;
+using static BundleManager;
 using SA.Common.Pattern;
 using System.Collections.Generic;
 using UnityEngine;

@@ -21,12 +21,11 @@ public class SpecialShop : BCLayer{
     }
 
     /// <summary>
-    /// The id compared here has a trailing space, so it only matches a product_id that has that
-    /// same trailing space.
+    /// The paid package puts the special set in its equipped state.
     /// </summary>
     bool OnPurchase(PaymentWallManager.Product product){ 
 
-        if (product.product_id == "ilzzinch_package_9999 ")
+        if (product.product_id == "ilzzinch_package_9999")
         {
             SpecialSet.setItemState(EquipItemManager.ItemState.Equip);
         }

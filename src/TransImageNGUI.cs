@@ -1,5 +1,5 @@
 using UnityEngine;
-using BundleManager;
+using static BundleManager;
 
 /// <summary>
 /// Swaps a UI2DSprite image to match the global language, from a local sprite or an asset bundle

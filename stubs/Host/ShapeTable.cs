@@ -1,0 +1,134 @@
+// The host's one small table of what the unwritten scene and prefab files would hold (see DESIGN.md).
+using StandIn;
+
+namespace Host
+{
+	public static class ShapeTable
+	{
+		public static void Fill()
+		{
+			// scenes whose root component the scene name does not give
+			Shapes.Components["Story"] = "StoryManager";
+			Shapes.Components["Resource"] = "BundleManager";
+			Shapes.Components["Permission"] = "permissionManager";
+			Shapes.Components["StoryCover"] = "StoryCoverManager";
+
+			// region lead
+			// the first scene: the language manager sits with baseManager; the fade is a sprite
+			Shapes.With["baseManager"] = new[] { "TransLanguageManager" };
+			Shapes.With["baseManager.Fade"] = new[] { "UISprite" };
+			Shapes.With["MainManager.soundBtn"] = new[] { "UIButton" };
+			// end region lead
+
+			// region H3 (popups and scenes)
+			// popups whose prefab name is not their class: the terms text is the prefab's own, and the
+			// inserted-image cut is a MinicutPopUp reading the insertimg bundle
+			Shapes.Components["PopUp/TermsPolicyPopUp"] = "OkCancelPopUp";
+			Shapes.Components["PopUp/InsertImagePopUp"] = "MinicutPopUp";
+			Shapes.Values["PopUp/InsertImagePopUp:MinicutPopUp.bundleType"] = "insertimg";
+			// each popup root has its Animator (the "Close" and "Notice" clips end the popup)
+			foreach (var pop in new[] { "OkPopUpManager", "ProposePopUp", "OkCancelPopUp", "EndingSelectPopUp",
+				"RewardGoldPopUp", "RewardCouponPopUp", "RewardLikePopUp", "GoldChargePopUp", "PackagePopUp",
+				"SpinOffPopUp", "DatePopUp", "ReviewPopUp", "HisRoomPopUp", "SpecialEventPopUp",
+				"SpecialEventPopUp_1", "CouponPopUp", "NoticePopUp" })
+				Shapes.With[pop] = new[] { "Animator" };
+			// the look-change share popup: the screenshot share panel on an OK popup's layer, its shot
+			// taken by its own camera sized by a box collider
+			Shapes.With["SNSImageShareScreenShot"] = new[] { "OkPopUpManager", "Animator" };
+			Shapes.With["SNSImageShareScreenShot.sShotObj"] = new[] { "BoxCollider", "Camera" };
+			// one standing boy in the spin-off and date invitations; a label per boy in the his-room list;
+			// a mark per special event link (SpecialEventMark)
+			Shapes.Lengths["SpinOffPopUp.character"] = 1;
+			Shapes.Lengths["HisRoomPopUp.itemName"] = 5;
+			Shapes.Lengths["SpecialEventPopUp.marks"] = 3;
+			// the charge popup's two pages (tabs with their tween) and its event slots by event number
+			Shapes.Lengths["GoldChargePopUp.toggles"] = 2;
+			Shapes.With["GoldChargePopUp.toggles"] = new[] { "TweenPosition" };
+			Shapes.Lengths["GoldEventPopUp.Btns"] = 6;
+			Shapes.Lengths["GoldEventPopUp.Golds"] = 6;
+			Shapes.Lengths["GoldEventPopUp.Completes"] = 6;
+			Shapes.With["GoldEventPopUp.TLImage"] = new[] { "UI2DSprite" };
+			// end region H3
+
+			// region H6 (data, bundles)
+			// character bundle: each character prefab's parts array has one slot per value of its PART enum;
+			// chIdx is its ShopManager.mainCharacters / CharEquipData index; the heroine and the five boys are
+			// dressed from the saved equipment (DateManager turns this off on its own copies).
+			Shapes.Lengths["HeroineCharacter.prefab:HeroineCharacter.parts"] = 8;
+			Shapes.Lengths["HeroineCharacter.prefab:HeroineCharacter.Presents"] = 5;
+			Shapes.Lengths["Boy1Character.prefab:Boy1Character.parts"] = 6;
+			Shapes.Lengths["Boy2Character.prefab:Boy2Character.parts"] = 5;
+			Shapes.Lengths["Boy3Character.prefab:Boy3Character.parts"] = 4;
+			Shapes.Lengths["Boy4Character.prefab:Boy4Character.parts"] = 5;
+			Shapes.Lengths["Boy5Character.prefab:Boy5Character.parts"] = 5;
+			Shapes.Lengths["NPC1Character.prefab:NPCCharacter.parts"] = 2;
+			Shapes.Lengths["NPC2Character.prefab:NPCCharacter.parts"] = 2;
+			Shapes.Lengths["NPC3Character.prefab:NPCCharacter.parts"] = 2;
+			Shapes.Lengths["NPCScarCharacter.prefab:NPCCharacterScar.parts"] = 3;
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.chIdx"] = 0;
+			Shapes.Values["Boy1Character.prefab:Boy1Character.chIdx"] = 1;
+			Shapes.Values["Boy2Character.prefab:Boy2Character.chIdx"] = 2;
+			Shapes.Values["Boy3Character.prefab:Boy3Character.chIdx"] = 3;
+			Shapes.Values["Boy4Character.prefab:Boy4Character.chIdx"] = 4;
+			Shapes.Values["Boy5Character.prefab:Boy5Character.chIdx"] = 5;
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.isEquipableCharacter"] = true;
+			Shapes.Values["Boy1Character.prefab:Boy1Character.isEquipableCharacter"] = true;
+			Shapes.Values["Boy2Character.prefab:Boy2Character.isEquipableCharacter"] = true;
+			Shapes.Values["Boy3Character.prefab:Boy3Character.isEquipableCharacter"] = true;
+			Shapes.Values["Boy4Character.prefab:Boy4Character.isEquipableCharacter"] = true;
+			Shapes.Values["Boy5Character.prefab:Boy5Character.isEquipableCharacter"] = true;
+			Shapes.Values["NPC1Character.prefab:NPCCharacter.faceName"] = "npc1_face_";
+			Shapes.Values["NPC2Character.prefab:NPCCharacter.faceName"] = "npc2_face_";
+			Shapes.Values["NPC3Character.prefab:NPCCharacter.faceName"] = "npc3_face_";
+			Shapes.Values["NPCScarCharacter.prefab:NPCCharacterScar.faceName"] = "npc4_face_";
+			Shapes.Values["NPCScarCharacter.prefab:NPCCharacterScar.scarName"] = "npc4_face_10";
+			// the sprite each part of a character prefab starts with (by PART index; the code compares
+			// parts[set].sprite2D.name before it loads a set, e.g. Boy5's hair step in Init)
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[0].sprite2D"] = "g1_body_1";
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[1].sprite2D"] = "g1_top_1b";
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[2].sprite2D"] = "g1_bottom_1";
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[3].sprite2D"] = "g1_top_1";
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[4].sprite2D"] = "g1_hair_1";
+			Shapes.Values["HeroineCharacter.prefab:HeroineCharacter.parts[7].sprite2D"] = "g1_face_1_1";
+			Shapes.Values["Boy1Character.prefab:Boy1Character.parts[0].sprite2D"] = "b1_body_1";
+			Shapes.Values["Boy1Character.prefab:Boy1Character.parts[1].sprite2D"] = "b1_face_1";
+			Shapes.Values["Boy1Character.prefab:Boy1Character.parts[2].sprite2D"] = "b1_hair_1";
+			Shapes.Values["Boy1Character.prefab:Boy1Character.parts[3].sprite2D"] = "b1_set_1";
+			Shapes.Values["Boy2Character.prefab:Boy2Character.parts[0].sprite2D"] = "b2_body_1";
+			Shapes.Values["Boy2Character.prefab:Boy2Character.parts[1].sprite2D"] = "b2_face_1";
+			Shapes.Values["Boy2Character.prefab:Boy2Character.parts[2].sprite2D"] = "b2_hair_1";
+			Shapes.Values["Boy2Character.prefab:Boy2Character.parts[3].sprite2D"] = "b2_set_1";
+			Shapes.Values["Boy3Character.prefab:Boy3Character.parts[0].sprite2D"] = "b3_body_1";
+			Shapes.Values["Boy3Character.prefab:Boy3Character.parts[1].sprite2D"] = "b3_face_1";
+			Shapes.Values["Boy3Character.prefab:Boy3Character.parts[2].sprite2D"] = "b3_set_1";
+			Shapes.Values["Boy4Character.prefab:Boy4Character.parts[0].sprite2D"] = "b4_body_1";
+			Shapes.Values["Boy4Character.prefab:Boy4Character.parts[1].sprite2D"] = "b4_face_1";
+			Shapes.Values["Boy4Character.prefab:Boy4Character.parts[2].sprite2D"] = "b4_set_1";
+			Shapes.Values["Boy5Character.prefab:Boy5Character.parts[0].sprite2D"] = "b5_body_1";
+			Shapes.Values["Boy5Character.prefab:Boy5Character.parts[1].sprite2D"] = "b5_set_1";
+			Shapes.Values["Boy5Character.prefab:Boy5Character.parts[2].sprite2D"] = "b5_face_1";
+			Shapes.Values["Boy5Character.prefab:Boy5Character.parts[3].sprite2D"] = "b5_hair_1";
+			Shapes.Values["Boy5Character.prefab:Boy5Character.parts[4].sprite2D"] = "b5_face_7";
+			Shapes.Values["NPC1Character.prefab:NPCCharacter.parts[0].sprite2D"] = "npc1_body_1";
+			Shapes.Values["NPC1Character.prefab:NPCCharacter.parts[1].sprite2D"] = "npc1_face_1";
+			Shapes.Values["NPC2Character.prefab:NPCCharacter.parts[0].sprite2D"] = "npc2_body_1";
+			Shapes.Values["NPC2Character.prefab:NPCCharacter.parts[1].sprite2D"] = "npc2_face_1";
+			Shapes.Values["NPC3Character.prefab:NPCCharacter.parts[0].sprite2D"] = "npc3_body_1";
+			Shapes.Values["NPC3Character.prefab:NPCCharacter.parts[1].sprite2D"] = "npc3_face_1";
+			Shapes.Values["NPCScarCharacter.prefab:NPCCharacterScar.parts[0].sprite2D"] = "npc4_body_1";
+			Shapes.Values["NPCScarCharacter.prefab:NPCCharacterScar.parts[1].sprite2D"] = "npc4_face_1";
+			// end region H6
+
+			// region H7 (scenes and widgets)
+			// the story's choice box: three option buttons, their labels and their like marks
+			Shapes.Lengths["Choice.choiceBtns"] = 3;
+			Shapes.Lengths["Choice.choiceLabels"] = 3;
+			Shapes.Lengths["Choice.likeIcons"] = 3;
+			// the album's lock covers: 3 columns (date cut, special-date illustration, ending) of 5 boys
+			Shapes.Lengths["RecordManager.locks"] = 15;
+			// the rival popup that the Competition scene opens closes through its Close animation
+			Shapes.With["RivalCheckPopUp"] = new[] { "Animator" };
+			// end region H7
+		}
+	}
+}

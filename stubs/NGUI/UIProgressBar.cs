@@ -1,0 +1,9 @@
+// Stand-in for NGUI's UIProgressBar (the NGUI UI plug-in is not here): the bar's fill, 0 to 1.
+using UnityEngine;
+
+public class UIProgressBar : MonoBehaviour
+{
+	[SerializeField] float mValue = 1f;
+
+	public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+}

@@ -1,0 +1,36 @@
+// Test helper: boots the game through the host's own code with the saved game kept in memory.
+using System.IO;
+using System.Linq;
+using Host;
+using StandIn;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+	public class Play
+	{
+		public readonly HostGame Game;
+		public readonly StringWriter Output = new StringWriter();
+
+		public Play(string saveFolder = null)
+		{
+			Game = new HostGame(Output);
+			Game.Boot(saveFolder);
+		}
+
+		public Play Do(params string[] commands)
+		{
+			foreach (var c in commands) Game.Command(c);
+			return this;
+		}
+
+		/// <summary>Forgets what was traced so far.</summary>
+		public Play Mark() { Trace.Lines.Clear(); return this; }
+
+		public bool Saw(string line) { return Trace.Lines.Any(l => l.Contains(line)); }
+
+		public string Text { get { return Output.ToString(); } }
+	}
+}
