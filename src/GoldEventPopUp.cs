@@ -35,7 +35,11 @@ public class GoldEventPopUp : BCLayer {
 
     protected virtual void Start()
     {
-
+        // Events completed earlier stay shown as done, so each pays once.
+        for (int i = 0; i < EventCount; i++)
+        {
+            if (Singleton<DataTable>.Instance.IsCompleteEvent[i]) CompleteEvent(i);
+        }
     }
 
     protected virtual void OnEnable()

@@ -45,6 +45,7 @@ public class MainManager : BCScene {
 
 	void Start () {
 		if(BecomeAdPlugin.Instance.isInitSuccess){
+			ClosedAdFrontDel ();
 		}
 
 		dailyEventCheck ();

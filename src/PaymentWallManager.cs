@@ -150,6 +150,13 @@ public class PaymentWallManager : Singleton<PaymentWallManager> {
     private int RetryCount = 0;
     private int RetryCountMax = 5;
 
+    // The products are listed as the manager is made, so a coupon's package reward finds its product
+    // before MyRoom has run Init.
+    void Awake()
+    {
+        InitItemList();
+    }
+
     public void Init()
     {
         int initFlag = PlayerPrefs.GetInt("IsFirstInstallFlag", 0);

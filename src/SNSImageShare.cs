@@ -31,8 +31,14 @@ public class SNSImageShare : MonoBehaviour {
 	protected bool faceBtnLock = false;
 
 	protected virtual void OnEnable() {
+		SPTwitter.Instance.OnAuthCompleteAction += OnTwitterAuth;
+		SPTwitter.Instance.OnPostingCompleteAction += OnTwitterPost;
 	}
 	protected virtual void OnDisable() {
+		if (SPTwitter.Instance != null) {
+			SPTwitter.Instance.OnAuthCompleteAction -= OnTwitterAuth;
+			SPTwitter.Instance.OnPostingCompleteAction -= OnTwitterPost;
+		}
 	}
 
 	public virtual void twitBtnClicked() {
@@ -132,14 +138,15 @@ public class SNSImageShare : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Hides both share buttons, and the reward labels show the table value, e.g. "+20".
+	/// Shows the Twitter button only while this share id has not been rewarded (Facebook sharing is not
+	/// here, so its button stays hidden), and the reward labels show the table value, e.g. "+20".
 	/// </summary>
 	public void Init(string shareID) {
 		ImageShareTable imgTable = new ImageShareTable ();
 		ShareID = shareID;
 		rewGold = imgTable.getTable () [ShareID].reward;
 
-		twitBtn.SetActive (false);
+		twitBtn.SetActive (!Singleton<DataTable>.Instance.SharedIDList.ContainsItem (ShareID + ImageShareTable.ShareType.twitter));
 		faceBookBtn.SetActive (false);
 
 		for (int i = 0; i < rewardLabel.Length; i++) {

@@ -16,6 +16,11 @@ namespace Tests
 
 		public Play(string saveFolder = null)
 		{
+			// a new start of the app: the game's statics from an earlier start are gone too
+			AssetBundleManager.UnloadAll(false);
+			typeof(BundleManager.BundleLogic).GetField("OnCompleteLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+			TransLanguageManager.Instance = new TransLanguageManager.instance();
+			Device.Online = true;
 			Game = new HostGame(Output);
 			Game.Boot(saveFolder);
 		}

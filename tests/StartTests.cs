@@ -22,3 +22,56 @@ namespace Tests
 		}
 	}
 }
+
+namespace Tests
+{
+	public class FrameworkTests
+	{
+		static string Stack() { return Host.HostGame.Show().Split('\n')[0]; }
+
+		static void Act(BCSceneManager.ACTION a, string down, string scene)
+		{
+			BCSceneManager.Instance.Action(a, down, scene);
+			StandIn.World.Run(1f);
+		}
+
+		[Fact]
+		public void SceneStackActions()
+		{
+			new Play();
+			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Permission");
+			Assert.Equal("scenes: Intro > Permission", Stack());
+			Assert.Null(GameObject.Find("Intro"));
+			Act(BCSceneManager.ACTION.ACTION_REPLACE, "", "Main");
+			Assert.Equal("scenes: Intro > Main", Stack());
+			Act(BCSceneManager.ACTION.ACTION_INSERT, "Intro", "Permission");
+			Assert.Equal("scenes: Intro > Permission", Stack());
+			Act(BCSceneManager.ACTION.ACTION_POP, "", "");
+			Assert.Equal("scenes: Intro", Stack());
+			Assert.NotNull(GameObject.Find("Intro"));
+			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Main");
+			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Permission");
+			Act(BCSceneManager.ACTION.ACTION_POPFORNAME, "", "Intro");
+			Assert.Equal("scenes: Intro", Stack());
+			Assert.Equal("Intro", BCSceneManager.Instance.CurrentScene().name);
+		}
+
+		[Fact]
+		public void LayerWaitsWhileAnotherShowsAndStartsWhenItEnds()
+		{
+			new Play().Do("tap IntroManager EnterGame");
+			MasterPopUpManager.Instance.OkPopUpOpen("first");
+			var first = MasterPopUpManager.Instance.nowpop;
+			MasterPopUpManager.Instance.OkPopUpOpen("second");
+			var second = MasterPopUpManager.Instance.nowpop;
+			var scene = BCSceneManager.Instance.CurrentScene().scene.GetComponent<BCScene>();
+			Assert.Equal(2, scene.GetLayerCount());
+			Assert.True(first.gameObject.activeSelf);
+			Assert.False(second.gameObject.activeSelf);
+			first.EndLayer();
+			StandIn.World.Run(1f);
+			Assert.Equal(1, scene.GetLayerCount());
+			Assert.True(second.gameObject.activeSelf);
+		}
+	}
+}

@@ -218,7 +218,7 @@ namespace StandIn
 
 		static object Make(Component owner, Type t, string name, string[] children, string[] with, string asset, int depth)
 		{
-			if (t != typeof(UnityEngine.GameObject))
+			if (t != typeof(UnityEngine.GameObject) && t != typeof(UnityEngine.Transform)) // every object has a Transform: a field of it is a child
 			{
 				// a reference back to a component of the object or its parents, as inside one scene file
 				for (var tr = owner.transform; tr != null; tr = tr.parent)

@@ -236,13 +236,28 @@ namespace UnityEngine
 	}
 
 	/// <summary>Animation states whose clip ends with an event calling a method on the object.</summary>
-	public class Animator : Behaviour
+	public class Animator : MonoBehaviour
 	{
 		public static readonly Dictionary<string, string> EndEvents = new Dictionary<string, string>
 		{
 			{ "Close", "OnCloseAniEnd" },
 			{ "Notice", "onAnimationEnd" },
 		};
+		/// <summary>The opening clip that plays when the object shows, by the component beside the Animator, and its end event.</summary>
+		public static readonly Dictionary<string, string> OpenEvents = new Dictionary<string, string>
+		{
+			{ "MinicutPopUp", "AnimationEnd" },
+			{ "IllustBtnPopUp", "AnimationEnd" },
+		};
+
+		void OnEnable()
+		{
+			foreach (var c in gameObject.GetComponents<MonoBehaviour>())
+			{
+				string method;
+				if (OpenEvents.TryGetValue(c.GetType().Name, out method)) StandIn.Clips.After(gameObject, method, ClipLength);
+			}
+		}
 		public const float ClipLength = 0.3f;
 		public string state = string.Empty;
 		public float speed = 1f;
@@ -342,6 +357,7 @@ namespace StandIn
 			UnityEngine.Application.Restart();
 			UnityEngine.Debug.Errors.Clear();
 			Trace.Lines.Clear();
+			Device.Online = true; Device.Paused = false; // a fresh start finds the network
 		}
 	}
 

@@ -18,6 +18,15 @@ namespace Host
 			Shapes.With["baseManager"] = new[] { "TransLanguageManager" };
 			Shapes.With["baseManager.Fade"] = new[] { "UISprite" };
 			Shapes.With["MainManager.soundBtn"] = new[] { "UIButton" };
+			// the story panel and the popups with an opening clip are animated
+			Shapes.With["StoryObject.DialoguePanel"] = new[] { "Animator" };
+			Shapes.With["MinicutPopUp"] = new[] { "Animator" };
+			Shapes.With["IllustBtnPopUp"] = new[] { "Animator" };
+			// the room's buttons, the first with its label; his room's two items and their locks
+			Shapes.Lengths["MyRoomManager.myRoomBtns"] = 5;
+			Shapes.Children["MyRoomManager.myRoomBtns"] = new[] { "UI2DSprite" };
+			Shapes.Lengths["HisRoomManager.Items"] = 2;
+			Shapes.Lengths["HisRoomManager.locks"] = 2;
 			// end region lead
 
 			// region H3 (popups and scenes)
@@ -49,6 +58,71 @@ namespace Host
 			Shapes.Lengths["GoldEventPopUp.Completes"] = 6;
 			Shapes.With["GoldEventPopUp.TLImage"] = new[] { "UI2DSprite" };
 			// end region H3
+
+			// region story
+			// the phone chat's scroll view is a clipped panel
+			Shapes.With["Phone.ScrollView"] = new[] { "UIPanel" };
+			// the alarm is touched on its collider and its notice blinks; the story's characters stand in
+			// three slots and come in and move by their Animator
+			Shapes.With["PhoneAlarm"] = new[] { "BoxCollider" };
+			Shapes.With["PhoneAlarm.Notice"] = new[] { "Animator" };
+			Shapes.With["StoryCharacter"] = new[] { "Animator" };
+			Shapes.Lengths["StoryCharacter.Positions"] = 3;
+			// the story opens with the phone, the choice box, the illustration and the pow effect hidden
+			Shapes.Wiring["StoryManager"] = c =>
+			{
+				var o = ((StoryManager)c).dialogue.obj;
+				foreach (var g in new[] { o.phone.gameObject, o.choice.gameObject, o.illust.gameObject, o.Pow }) g.SetActive(false);
+			};
+			// end region story
+
+			// region shop
+			// the video-ad sample sits with the video ads in the first scene; the charge popup's event
+			// buttons (by event number) and an illustration's Twitter share button run their methods;
+			// the charge popup's Twitter share posts its image of each language
+			Shapes.With["BecomeVideoAds"] = new[] { "VideoAdsSample" };
+			Shapes.Wiring["GoldChargePopUp"] = c =>
+			{
+				var pop = (GoldChargePopUp)c;
+				var events = new[] { "ShareFaceBook", "ShareTiwtter", "FollowTiwtter", "AddYellowIDKakao", "SubscribeFaceBook", "SubscribeKakaoStory" };
+				for (int i = 0; i < events.Length; i++) pop.Btns[i].onClick.Add(new EventDelegate(pop, events[i]));
+				for (int i = 0; i < pop.TLImage.image.Length; i++)
+					pop.TLImage.image[i] = UnityEngine.Resources.Load<UnityEngine.Sprite>("global/res/" + (TransLanguageManager.LanguageType)i + "/GoldCharge/img_twitter_share");
+			};
+			Shapes.With["SNSImageShare.twitBtn"] = new[] { "UIButton" };
+			Shapes.Wiring["IllustBtnPopUp"] = c =>
+			{
+				var sns = ((IllustBtnPopUp)c).sns;
+				sns.twitBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(sns, "twitBtnClicked"));
+			};
+			// end region shop
+
+			// region system
+			// the title's language-following pieces: the Record button's label, the coupon button's text and the
+			// title image (one per language, LanguageType order)
+			UnityEngine.GameObject TitlePiece(UnityEngine.Component parent, string name, System.Type type)
+			{
+				var go = new UnityEngine.GameObject(name);
+				go.transform.parent = parent.transform; // under the scene being built, so it wakes with it
+				go.AddComponent(type);
+				return go;
+			}
+			Shapes.Wiring["MainManager"] = c =>
+			{
+				TitlePiece(c, "recordLabel", typeof(UILabel)).AddComponent<TransLanguageNGUI>().TextKey = "MY-ROOM_GO_RECORD";
+				TitlePiece(c, "couponText", typeof(UnityEngine.UI.Text)).AddComponent<TransLanguage>().TextKey = "COUPON_INPUT";
+				var title = TitlePiece(c, "title", typeof(UI2DSprite)).AddComponent<TransImageNGUI>();
+				for (int i = 0; i < title.image.Length; i++)
+					title.image[i] = UnityEngine.Resources.Load<UnityEngine.Sprite>("global/res/" + (TransLanguageManager.LanguageType)i + "/Main/title");
+			};
+			// end region system
+
+			// region ending
+			// the ending selection's buttons: the five boys' endings, then the normal ending
+			Shapes.Lengths["EndingManager.endingBtns"] = 6;
+			// the ending confirm popup's code wires only its OK button; the prefab wires Cancel
+			Shapes.Wiring["EndingSelectPopUp"] = c => { var pop = (EndingSelectPopUp)c; pop.cancelBtn.onClick.Add(new EventDelegate(pop, "Cancel")); };
+			// end region ending
 
 			// region H6 (data, bundles)
 			// character bundle: each character prefab's parts array has one slot per value of its PART enum;

@@ -30,6 +30,7 @@ namespace StandIn.Servers
 			UserIds.Clear();
 			CouponUses.Clear();
 			BillingServer.Clear();
+			BundleServer.Missing.Clear();
 		}
 
 		/// <summary>Reads the file once, the first time a server needs its state after FilePath is set.</summary>
