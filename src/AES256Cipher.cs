@@ -12,21 +12,8 @@ public class AES256Cipher
 
     public static string AES_encrypt(string input)
     {
-        using (Aes aes = Aes.Create())
-        {
-            aes.Key = Key;
-            aes.IV = IV;
-            aes.Mode = CipherMode.CBC;
-            aes.Padding = PaddingMode.PKCS7;
-
-            byte[] plain = Encoding.UTF8.GetBytes(input);
-
-            using (ICryptoTransform encryptor = aes.CreateEncryptor())
-            {
-                byte[] cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
-                return System.Convert.ToBase64String(cipher);
-            }
-        }
+        byte[] plain = Encoding.UTF8.GetBytes(input);
+        return System.Convert.ToBase64String(Transform(plain, true));
     }
 
     /// <summary>
@@ -39,6 +26,12 @@ public class AES256Cipher
             return string.Empty;
         }
 
+        byte[] cipher = System.Convert.FromBase64String(input);
+        return Encoding.UTF8.GetString(Transform(cipher, false));
+    }
+
+    private static byte[] Transform(byte[] data, bool encrypt)
+    {
         using (Aes aes = Aes.Create())
         {
             aes.Key = Key;
@@ -46,12 +39,9 @@ public class AES256Cipher
             aes.Mode = CipherMode.CBC;
             aes.Padding = PaddingMode.PKCS7;
 
-            byte[] cipher = System.Convert.FromBase64String(input);
-
-            using (ICryptoTransform decryptor = aes.CreateDecryptor())
+            using (ICryptoTransform transform = encrypt ? aes.CreateEncryptor() : aes.CreateDecryptor())
             {
-                byte[] plain = decryptor.TransformFinalBlock(cipher, 0, cipher.Length);
-                return Encoding.UTF8.GetString(plain);
+                return transform.TransformFinalBlock(data, 0, data.Length);
             }
         }
     }

@@ -147,17 +147,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (values == null)
-				{
-					values = new Dictionary<string, string>();
-					var f = StandIn.Storage.PrefsFile;
-					if (f != null && File.Exists(f))
-						foreach (var line in File.ReadAllLines(f))
-						{
-							int tab = line.IndexOf('\t');
-							if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
-						}
-				}
+				if (values == null) values = StandIn.Storage.Read(StandIn.Storage.PrefsFile);
 				return values;
 			}
 		}
@@ -175,9 +165,7 @@ namespace UnityEngine
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
-			var f = StandIn.Storage.PrefsFile;
-			if (f == null || values == null) return;
-			File.WriteAllLines(f, values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
+			if (values != null) StandIn.Storage.Write(StandIn.Storage.PrefsFile, values);
 		}
 	}
 
@@ -346,6 +334,24 @@ namespace StandIn
 		public static string Folder;
 		public static string PrefsFile { get { return Folder == null ? null : Path.Combine(Folder, "playerprefs.txt"); } }
 		public static string CacheFile { get { return Folder == null ? null : Path.Combine(Folder, "cache.txt"); } }
+
+		/// <summary>Key-value lines of a storage file (none when the file is null or missing).</summary>
+		internal static Dictionary<string, string> Read(string file)
+		{
+			var values = new Dictionary<string, string>();
+			if (file != null && File.Exists(file))
+				foreach (var line in File.ReadAllLines(file))
+				{
+					int tab = line.IndexOf('\t');
+					if (tab > 0) values[Uri.UnescapeDataString(line.Substring(0, tab))] = Uri.UnescapeDataString(line.Substring(tab + 1));
+				}
+			return values;
+		}
+
+		internal static void Write(string file, Dictionary<string, string> values)
+		{
+			if (file != null) File.WriteAllLines(file, values.Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value)));
+		}
 
 		/// <summary>A new start of the app: objects gone, saved data read again from the folder.</summary>
 		public static void Restart(string folder)

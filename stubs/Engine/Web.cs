@@ -68,21 +68,14 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (entries == null)
-				{
-					entries = new Dictionary<string, string>();
-					var f = StandIn.Storage.CacheFile;
-					if (f != null && File.Exists(f))
-						foreach (var line in File.ReadAllLines(f)) { var p = line.Split('\t'); if (p.Length == 2) entries[p[0]] = p[1]; }
-				}
+				if (entries == null) entries = StandIn.Storage.Read(StandIn.Storage.CacheFile);
 				return entries;
 			}
 		}
 		internal static void Forget() { entries = null; }
 		static void Save()
 		{
-			var f = StandIn.Storage.CacheFile;
-			if (f != null) File.WriteAllLines(f, Entries.Select(p => p.Key + "\t" + p.Value));
+			StandIn.Storage.Write(StandIn.Storage.CacheFile, Entries);
 		}
 		internal static void Add(string url, int version, string dir) { Entries[url + "#" + version] = dir; Save(); }
 		internal static string CachedDir(string url, int version) { string d; return Entries.TryGetValue(url + "#" + version, out d) ? d : null; }
