@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// A scene's root. Its layers wait in order: only the first one shows, and the next starts when it is
-/// removed.
+/// A scene's root. Its layers wait in order by their groupId: only the first one of a group shows, and the
+/// next of that group starts when it is removed (a shop panel in its own group keeps showing under a popup).
 /// </summary>
 public class BCScene : MonoBehaviour
 {
@@ -15,7 +15,7 @@ public class BCScene : MonoBehaviour
 			return;
 		layer.parentScene = this;
 		layers.Add(layer);
-		if (layers.Count == 1)
+		if (showing(layer.groupId) == layer)
 			layer.StartLayer();
 		else
 			layer.gameObject.SetActive(false);
@@ -26,9 +26,16 @@ public class BCScene : MonoBehaviour
 		int idx = layers.IndexOf(layer);
 		if (idx < 0)
 			return;
+		bool wasShowing = showing(layer.groupId) == layer;
 		layers.RemoveAt(idx);
-		if (idx == 0 && layers.Count > 0)
-			layers[0].StartLayer();
+		BCLayer next = showing(layer.groupId);
+		if (wasShowing && next != null)
+			next.StartLayer();
+	}
+
+	BCLayer showing(int groupId)
+	{
+		return layers.Find(l => l.groupId == groupId);
 	}
 
 	public bool ContainsLayer(BCLayer layer)
@@ -42,11 +49,11 @@ public class BCScene : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The layer showing now, or null.
+	/// The layer showing now (the one shown last), or null.
 	/// </summary>
 	public BCLayer TopLayer()
 	{
-		return layers.Count > 0 ? layers[0] : null;
+		return layers.FindLast(l => showing(l.groupId) == l);
 	}
 
 	public void ClearLayer()

@@ -216,6 +216,9 @@ namespace StandIn
 				}
 		}
 
+		/// <summary>A child of owner carrying that component, filled as the owner's file would (an object no field names).</summary>
+		public static Component Child(Component owner, Type type, string asset) { return (Component)Make(owner, type, type.Name, null, null, asset, 0); }
+
 		static object Make(Component owner, Type t, string name, string[] children, string[] with, string asset, int depth)
 		{
 			if (t != typeof(UnityEngine.GameObject) && t != typeof(UnityEngine.Transform)) // every object has a Transform: a field of it is a child

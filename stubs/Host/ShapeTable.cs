@@ -124,6 +124,40 @@ namespace Host
 			Shapes.Wiring["EndingSelectPopUp"] = c => { var pop = (EndingSelectPopUp)c; pop.cancelBtn.onClick.Add(new EventDelegate(pop, "Cancel")); };
 			// end region ending
 
+			// region dress
+			// MyRoom holds the couple and special shop panels (each closes the other; layer group 1, so the
+			// buy popups show over them); the shop item shows its 2D icon from Resources "Shop/"
+			Shapes.With["CoupleShop"] = new[] { "Animator" };
+			Shapes.With["SpecialShop"] = new[] { "Animator" };
+			Shapes.Values["CoupleShop.groupId"] = 1;
+			Shapes.Values["SpecialShop.groupId"] = 1;
+			Shapes.Values["MyRoom:EquipItemManager.ItemSprite"] = null;
+			Shapes.Wiring["MyRoomManager"] = c =>
+			{
+				var couple = (CoupleShop)Builder.Child(c, typeof(CoupleShop), "MyRoom");
+				var special = (SpecialShop)Builder.Child(c, typeof(SpecialShop), "MyRoom");
+				couple.otherShops = new[] { special.gameObject };
+				special.otherShops = new[] { couple.gameObject };
+			};
+			// the date scene: a tab (toggle of one group, with its tween) per boy, each wired to
+			// onToggleChange(value, index); the two place labels
+			Shapes.Lengths["DateManager.toggles"] = 5;
+			Shapes.With["DateManager.toggles"] = new[] { "TweenPosition" };
+			Shapes.Lengths["DateManager.places"] = 2;
+			Shapes.Wiring["DateManager"] = c =>
+			{
+				var date = (DateManager)c;
+				for (int i = 0; i < date.toggles.Length; i++)
+				{
+					var d = new EventDelegate(date, "onToggleChange");
+					d.parameters[0] = new EventDelegate.Parameter(date.toggles[i], "value");
+					d.parameters[1] = new EventDelegate.Parameter(i);
+					date.toggles[i].group = 1;
+					date.toggles[i].onChange.Add(d);
+				}
+			};
+			// end region dress
+
 			// region H6 (data, bundles)
 			// character bundle: each character prefab's parts array has one slot per value of its PART enum;
 			// chIdx is its ShopManager.mainCharacters / CharEquipData index; the heroine and the five boys are
