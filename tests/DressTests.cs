@@ -1,16 +1,13 @@
 using System.Linq;
 using StandIn;
 using Xunit;
+using static Tests.Play;
 using TYPE = ShopManager.ITEMTYPE;
 
 namespace Tests
 {
 	public class DressTests
 	{
-		static DataTable Data { get { return DataTable.Instance; } }
-		static string T(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
-		static string Layers() { return Host.HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")); }
-		static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
 		static string Worn(int ch, TYPE t) { return Data.CharEquipData[ch, t]; }
 
 		/// <summary>A saved game past the prologue with this gold (the day's 120 comes on top), after the

@@ -3,15 +3,12 @@ using System.IO;
 using System.Linq;
 using StandIn;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
 	public class EndingTests
 	{
-		static DataTable Data { get { return DataTable.Instance; } }
-		static string T(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
-		static string Layers() { return Host.HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")); }
-		static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
 
 		/// <summary>A game past episode 20 (names given, the boys' affection as given), written into the save
 		/// at the title; then Start downloads the bundles and goes on as the save says.</summary>

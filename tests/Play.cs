@@ -37,5 +37,11 @@ namespace Tests
 		public bool Saw(string line) { return Trace.Lines.Any(l => l.Contains(line)); }
 
 		public string Text { get { return Output.ToString(); } }
+
+		public static DataTable Data { get { return DataTable.Instance; } }
+		public static string T(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
+		public static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
+		public static string Scenes() { return HostGame.Show().Split('\n')[0]; }
+		public static string Layers() { return HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")); }
 	}
 }

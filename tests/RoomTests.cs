@@ -2,15 +2,12 @@ using System;
 using System.Linq;
 using StandIn;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
 	public class RoomTests
 	{
-		static DataTable Data { get { return DataTable.Instance; } }
-		static string T(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
-		static string Layers() { return Host.HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")); }
-		static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
 
 		/// <summary>A new game through the download, the names and the prologue's skip into MyRoom.</summary>
 		static Play ToRoom(bool close = true)

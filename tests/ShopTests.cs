@@ -4,6 +4,7 @@ using System.Linq;
 using StandIn.Servers;
 using UnityEngine;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
@@ -38,7 +39,6 @@ namespace Tests
 			return p;
 		}
 
-		static DataTable Data { get { return DataTable.Instance; } }
 
 		[Fact]
 		public void ChargeAsksTermsOpensUnpaidPageAndPaysRecordedPurchase()

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
@@ -27,7 +28,6 @@ namespace Tests
 {
 	public class FrameworkTests
 	{
-		static string Stack() { return Host.HostGame.Show().Split('\n')[0]; }
 
 		static void Act(BCSceneManager.ACTION a, string down, string scene)
 		{
@@ -40,19 +40,19 @@ namespace Tests
 		{
 			new Play();
 			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Permission");
-			Assert.Equal("scenes: Intro > Permission", Stack());
+			Assert.Equal("scenes: Intro > Permission", Scenes());
 			Assert.Null(GameObject.Find("Intro"));
 			Act(BCSceneManager.ACTION.ACTION_REPLACE, "", "Main");
-			Assert.Equal("scenes: Intro > Main", Stack());
+			Assert.Equal("scenes: Intro > Main", Scenes());
 			Act(BCSceneManager.ACTION.ACTION_INSERT, "Intro", "Permission");
-			Assert.Equal("scenes: Intro > Permission", Stack());
+			Assert.Equal("scenes: Intro > Permission", Scenes());
 			Act(BCSceneManager.ACTION.ACTION_POP, "", "");
-			Assert.Equal("scenes: Intro", Stack());
+			Assert.Equal("scenes: Intro", Scenes());
 			Assert.NotNull(GameObject.Find("Intro"));
 			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Main");
 			Act(BCSceneManager.ACTION.ACTION_PUSH, "", "Permission");
 			Act(BCSceneManager.ACTION.ACTION_POPFORNAME, "", "Intro");
-			Assert.Equal("scenes: Intro", Stack());
+			Assert.Equal("scenes: Intro", Scenes());
 			Assert.Equal("Intro", BCSceneManager.Instance.CurrentScene().name);
 		}
 

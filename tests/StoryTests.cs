@@ -3,16 +3,15 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Tests.Play;
 using Row = DialogueManager.DialogueInfo;
 
 namespace Tests
 {
 	public class StoryTests
 	{
-		static DataTable Data { get { return DataTable.Instance; } }
 		static string Xml(string story) { return TransLanguageManager.dataPath + "StoryScene/xml/" + story; }
 		static string Text(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
-		static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
 		static DialogueManager Dm { get { return (DialogueManager)Host.HostGame.Newest("DialogueManager"); } }
 
 		/// <summary>A new game named Kim Chul, downloaded, up to the prologue's first stage.</summary>

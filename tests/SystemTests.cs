@@ -4,13 +4,12 @@ using System.Linq;
 using StandIn.Servers;
 using UnityEngine;
 using Xunit;
+using static Tests.Play;
 
 namespace Tests
 {
 	public class SystemTests
 	{
-		static string T(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
-		static string Scenes() { return Host.HostGame.Show().Split('\n')[0]; }
 
 		/// <summary>A first Start on Main, its download confirmed and run to the end.</summary>
 		static Play Downloaded(Play p)
