@@ -38,7 +38,6 @@ public class BCSceneManager : Singleton<BCSceneManager>
 	public float sceneChageStartDelay = 0f;
 
 	List<SceneInfo> stack = new List<SceneInfo>();
-	Queue<IEnumerator> pending = new Queue<IEnumerator>();
 	bool isChanging = false;
 
 	void Update()
@@ -78,17 +77,9 @@ public class BCSceneManager : Singleton<BCSceneManager>
 				downTo = sceneName;
 				break;
 		}
-		pending.Enqueue(Change(action, downTo, sceneName, data));
+		// One change at a time: an action asked for while a scene is changing is dropped.
 		if (!isChanging)
-			StartCoroutine(RunPending());
-	}
-
-	IEnumerator RunPending()
-	{
-		isChanging = true;
-		while (pending.Count > 0)
-			yield return StartCoroutine(pending.Dequeue());
-		isChanging = false;
+			StartCoroutine(Change(action, downTo, sceneName, data));
 	}
 
 	IEnumerator Change(ACTION action, string downTo, string sceneName, Dictionary<string, object> data)
@@ -99,6 +90,7 @@ public class BCSceneManager : Singleton<BCSceneManager>
 		if (target == string.Empty)
 			yield break;
 
+		isChanging = true;
 		sceneChageStartDelay = 0f;
 		if (SceneChageStart != null)
 			SceneChageStart(target);
@@ -130,6 +122,7 @@ public class BCSceneManager : Singleton<BCSceneManager>
 				break;
 		}
 		Load(CurrentScene());
+		isChanging = false;
 
 		if (SceneChageEnd != null)
 			SceneChageEnd(CurrentScene().name);
