@@ -26,12 +26,6 @@ namespace Tests
 
 		static void Like(DataTable d, params int[] boys) { foreach (int b in boys) d.LikePoint.addPoint(b, DataTable.EndingConditionP[b]); }
 
-		static Play Close(Play p)
-		{
-			for (int i = 0; i < 8 && Layers() != "layers: "; i++) p.Do("back", "wait 1");
-			return p;
-		}
-
 		static Play Read(Play p)
 		{
 			for (int i = 0; i < 30 && Scene() == "Story" && Layers() == "layers: "; i++) p.Do("tap DialogueManager nextDialogue");

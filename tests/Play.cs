@@ -43,5 +43,12 @@ namespace Tests
 		public static string Scene() { return BCSceneManager.Instance.CurrentScene().name; }
 		public static string Scenes() { return HostGame.Show().Split('\n')[0]; }
 		public static string Layers() { return HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")); }
+
+		/// <summary>Closes the open layers with the back key, as far as they allow it.</summary>
+		public static Play Close(Play p)
+		{
+			for (int i = 0; i < 8 && Layers() != "layers: "; i++) p.Do("back", "wait 1");
+			return p;
+		}
 	}
 }

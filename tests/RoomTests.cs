@@ -17,12 +17,6 @@ namespace Tests
 			return close ? Close(p) : p;
 		}
 
-		static Play Close(Play p)
-		{
-			for (int i = 0; i < 8 && Layers() != "layers: "; i++) p.Do("back", "wait 1");
-			return p;
-		}
-
 		/// <summary>Reads the story to its end, taking the second option of a choice and closing cuts.</summary>
 		static Play Finish(Play p)
 		{

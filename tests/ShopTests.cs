@@ -29,16 +29,10 @@ namespace Tests
 			var p = Fresh().Do("tap IntroManager EnterGame", "tap MainManager StartBtnClicked", "tap OkPopUpManager.okBtn OnClick",
 				"wait 8", "tap InsertNamePopUp okBtnClicked Kim Mina", "tap OkCancelPopUp Ok", "wait 2",
 				"tap PrologueManager SkipBtnClick", "wait 3");
-			return closePopups ? CloseAll(p) : p;
+			return closePopups ? Close(p) : p;
 		}
 
 		/// <summary>Back on each open popup, leaving the scene.</summary>
-		static Play CloseAll(Play p)
-		{
-			for (int i = 0; i < 8 && HostLayers().Count > 0; i++) p.Do("back", "wait 1");
-			return p;
-		}
-
 
 		[Fact]
 		public void ChargeAsksTermsOpensUnpaidPageAndPaysRecordedPurchase()
@@ -103,9 +97,9 @@ namespace Tests
 			p = ToMyRoom(false);
 			while (HostLayers()[0] != "SpecialEventPopUp_1") p.Do("back", "wait 1");
 			p.Do("tap SpecialEventPopUp_1 setCheckbox true");
-			CloseAll(p).Do("tap MyRoomManager GoRecordBtnClicked", "back", "wait 2");
+			Close(p).Do("tap MyRoomManager GoRecordBtnClicked", "back", "wait 2");
 			Assert.DoesNotContain("SpecialEventPopUp_1", HostLayers());
-			CloseAll(p).Do("day 1", "pause", "resume", "tap MyRoomManager GoRecordBtnClicked", "back", "wait 2");
+			Close(p).Do("day 1", "pause", "resume", "tap MyRoomManager GoRecordBtnClicked", "back", "wait 2");
 			Assert.Contains("SpecialEventPopUp_1", HostLayers());
 		}
 
@@ -192,7 +186,7 @@ namespace Tests
 			p.Do("tap GoldChargePopUp.Btns[2] OnClick", "pause", "resume", "tap GoldChargePopUp.Btns[1] OnClick", "wait 2",
 				"tap GoldChargePopUp.Btns[2] OnClick", "tap GoldChargePopUp.Btns[1] OnClick", "wait 2");
 			Assert.Equal(gold + 120, Data.Gold);
-			CloseAll(p).Do("tap GoldBar chargeBtnClick", "tap GoldChargePopUp.Btns[2] OnClick", "tap GoldChargePopUp.Btns[1] OnClick",
+			Close(p).Do("tap GoldBar chargeBtnClick", "tap GoldChargePopUp.Btns[2] OnClick", "tap GoldChargePopUp.Btns[1] OnClick",
 				"wait 2", "tap GoldChargePopUp.Btns[4] OnClick", "pause", "resume");
 			Assert.Equal(gold + 180, Data.Gold);
 			Assert.True(Data.IsCompleteEvent[1] && Data.IsCompleteEvent[2] && Data.IsCompleteEvent[4]);
@@ -200,7 +194,7 @@ namespace Tests
 
 		static List<string> HostLayers()
 		{
-			return Host.HostGame.Show().Split('\n').First(l => l.StartsWith("layers:")).Substring(7).Split(',')
+			return Layers().Substring(7).Split(',')
 				.Select(s => s.Replace("(waiting)", "").Trim()).Where(s => s.Length > 0).ToList();
 		}
 
