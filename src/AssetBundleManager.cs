@@ -58,7 +58,7 @@ public static class AssetBundleManager
 
     /// <summary>
     /// Loads the bundle from the cache, or downloads it into the cache, and keeps it. Does nothing
-    /// when this url and version are already loaded.
+    /// when this url and version are already loaded; a failed download never ends.
     /// </summary>
     public static IEnumerator downloadAssetBundle(string url, int version, uint crc)
     {
@@ -91,7 +91,11 @@ public static class AssetBundleManager
             {
                 OnDLFailed(www.error);
             }
-            yield break;
+            // The load goes no further: the failure's popup quits the app.
+            while (true)
+            {
+                yield return null;
+            }
         }
 
         if (OnDLProgress != null)

@@ -53,9 +53,10 @@ namespace Tests
 		public void BundleTheServerCannotGiveAlertsAndItsOkQuits()
 		{
 			var p = new Play();
-			BundleServer.Missing.Add("record");
+			BundleServer.Missing.UnionWith(new[] { "record", "illust" });
 			Downloaded(p);
-			Assert.True(p.Saw("label messageLabel: " + T("RESOURCE_ALERT_2")));
+			Assert.Single(p.Text.Split('\n'), l => l.Contains("label messageLabel: " + T("RESOURCE_ALERT_2")));
+			Assert.False(p.Saw("label message: " + T("RESOURCE_COMPLETE")));
 			Assert.Null(BundleManager.BundleLogic.getAssetBundle(BundleManager.BundleName.record));
 			p.Do("tap OkPopUpManager.okBtn OnClick");
 			Assert.True(Application.isQuitting);
