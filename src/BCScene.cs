@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A scene's root. Its layers wait in order by their groupId: only the first one of a group shows, and the
-/// next of that group starts when it is removed (a shop panel in its own group keeps showing under a popup).
+/// next of that group shows and starts when it is removed (a shop panel in its own group keeps showing under a popup).
 /// </summary>
 public class BCScene : MonoBehaviour
 {
@@ -29,8 +29,10 @@ public class BCScene : MonoBehaviour
 		bool wasShowing = showing(layer.groupId) == layer;
 		layers.RemoveAt(idx);
 		BCLayer next = showing(layer.groupId);
-		if (wasShowing && next != null)
+		if (wasShowing && next != null) {
+			next.gameObject.SetActive(true);
 			next.StartLayer();
+		}
 	}
 
 	BCLayer showing(int groupId)

@@ -195,6 +195,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager> {
 		ch.parent = parent;
 		ch.localScale = new Vector3 (1f, 1f, 1f);
 		ch.localPosition = new Vector3 (0f, 0f, 0f);
+		ch.gameObject.SetActive (true);
 	}
 	#endregion
 

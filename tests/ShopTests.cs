@@ -39,9 +39,10 @@ namespace Tests
 		{
 			var p = ToMyRoom();
 			int gold = Data.Gold;
-			p.Do("tap GoldBar chargeBtnClick", "tap GoldChargePopUp InAppGold1", "back", "wait 1");
+			p.Do("tap GoldBar chargeBtnClick", "tap GoldChargePopUp InAppGold1");
+			Assert.Equal("layers: GoldChargePopUp, OkCancelPopUp", Layers());
 			Assert.StartsWith("TermsPolicyPopUp", Host.HostGame.Newest("OkCancelPopUp").name);
-			p.Do("tap OkCancelPopUp Ok", "tap GoldBar chargeBtnClick").Mark().Do("tap GoldChargePopUp InAppGold1", "wait 12");
+			p.Do("tap OkCancelPopUp Ok").Mark().Do("tap GoldChargePopUp InAppGold1", "wait 12");
 			Assert.True(p.Saw("billing open https://api.paymentwall.com/api/subscription/?"));
 			Assert.True(p.Saw("billing closed unpaid"));
 			Assert.Equal(gold, Data.Gold);
@@ -76,6 +77,7 @@ namespace Tests
 			p.Do("tap OkPopUpManager.okBtn OnClick", "wait 2", "offline", "tap MainManager couponBtnClick").Mark()
 				.Do("tap CouponPopUp okBtnClicked EVNT-GOLD-0060");
 			Assert.True(p.Saw(Text("NETWORK_ERROR_2")));
+			Assert.Equal("layers: CouponPopUp, OkPopUpManager", Layers());
 			Assert.False(p.Saw("request http://coupon.example"));
 			p.Do("online");
 		}
@@ -113,6 +115,7 @@ namespace Tests
 			p.Mark().Do("tap SNSImageShare.twitBtn OnClick", "wait 2");
 			Assert.True(p.Saw("twitter sign-in") && p.Saw("twitter post with image "));
 			Assert.Equal(gold + 20, Data.Gold);
+			Assert.Equal("layers: IllustBtnPopUp, RewardGoldPopUp", Layers());
 			Assert.True(Data.SharedIDList.ContainsItem("share_illust_1twitter"));
 			p.Do("back", "wait 1", "tap RewardGoldPopUp EndLayer", "wait 1", "tap RecordManager AlbumClick 1 0", "wait 1");
 			Assert.False(((SNSImageShare)Host.HostGame.Newest("SNSImageShare")).twitBtn.activeSelf);
@@ -174,6 +177,8 @@ namespace Tests
 			Assert.Equal(gold + 300, Data.Gold);
 			Assert.Equal("[5/5]", pop.vCountLabel.text);
 			Assert.False(pop.videoBtn.enabled);
+			p.Do("tap GoldChargePopUp VideoCharge", "wait 16");
+			Assert.Equal(gold + 300, Data.Gold);
 			p.Do("gui Show VideoAds", "wait 16");
 			Assert.Equal(5, Data.VideoCount);
 		}

@@ -57,21 +57,18 @@ namespace Tests
 		}
 
 		[Fact]
-		public void LayerWaitsWhileAnotherShowsAndStartsWhenItEnds()
+		public void LayerOfAGroupWaitsAndShowsWhenItsTurnComesWhileOtherGroupsShowAtOnce()
 		{
 			new Play().Do("tap IntroManager EnterGame");
-			MasterPopUpManager.Instance.OkPopUpOpen("first");
+			MasterPopUpManager.Instance.ChargePopOpen();
 			var first = MasterPopUpManager.Instance.nowpop;
-			MasterPopUpManager.Instance.OkPopUpOpen("second");
-			var second = MasterPopUpManager.Instance.nowpop;
-			var scene = BCSceneManager.Instance.CurrentScene().scene.GetComponent<BCScene>();
-			Assert.Equal(2, scene.GetLayerCount());
-			Assert.True(first.gameObject.activeSelf);
-			Assert.False(second.gameObject.activeSelf);
+			MasterPopUpManager.Instance.HisRoomPopUpOpen();
+			MasterPopUpManager.Instance.NoticePopUpOpen("notice");
+			Assert.Equal("layers: GoldChargePopUp, HisRoomPopUp (waiting), NoticePopUp", Layers());
 			first.EndLayer();
 			StandIn.World.Run(1f);
-			Assert.Equal(1, scene.GetLayerCount());
-			Assert.True(second.gameObject.activeSelf);
+			Assert.StartsWith("layers: HisRoomPopUp,", Layers());
+			Assert.DoesNotContain("waiting", Layers());
 		}
 	}
 }

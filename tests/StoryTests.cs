@@ -69,11 +69,13 @@ namespace Tests
 		[Fact]
 		public void NewGameNamesThenPlaysFivePrologueStagesToMyRoom()
 		{
-			var p = new Play().Do("tap IntroManager EnterGame", "tap MainManager StartBtnClicked", "tap OkPopUpManager.okBtn OnClick",
-				"wait 8", "tap InsertNamePopUp okBtnClicked \"\" Chul");
+			var p = new Play().Do("tap IntroManager EnterGame", "tap MainManager RecordBtnClicked", "tap OkPopUpManager.okBtn OnClick",
+				"wait 8", "back", "tap MainManager StartBtnClicked", "tap InsertNamePopUp okBtnClicked \"\" Chul");
 			Assert.True(p.Saw("label messageLabel: " + Text("NAME_ALERT_1")));
+			Assert.Equal("layers: InsertNamePopUp, OkPopUpManager", Play.Layers());
 			p.Do("tap OkPopUpManager.okBtn OnClick", "tap InsertNamePopUp okBtnClicked Kim Chul");
 			Assert.True(p.Saw("'Kim Chul'" + Text("NAME_ALERT_2")));
+			Assert.Equal("layers: InsertNamePopUp, OkCancelPopUp", Play.Layers());
 			p.Do("tap OkCancelPopUp Ok");
 			Assert.Equal("Prologue", Scene());
 			Assert.Equal("KimChul", Data.fullName);

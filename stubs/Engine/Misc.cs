@@ -236,6 +236,7 @@ namespace UnityEngine
 		{
 			{ "MinicutPopUp", "AnimationEnd" },
 			{ "IllustBtnPopUp", "AnimationEnd" },
+			{ "DateMinicutBtnPopUp", "AnimationEnd" },
 		};
 
 		void OnEnable()

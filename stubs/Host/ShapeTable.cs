@@ -41,10 +41,18 @@ namespace Host
 				"SpinOffPopUp", "DatePopUp", "ReviewPopUp", "HisRoomPopUp", "SpecialEventPopUp",
 				"SpecialEventPopUp_1", "CouponPopUp", "NoticePopUp" })
 				Shapes.With[pop] = new[] { "Animator" };
-			// the look-change share popup: the screenshot share panel on an OK popup's layer, its shot
+			// layer groups (BCLayer.groupId): the room's daily popups and the rewards come one after another in
+			// group 2, the alerts, questions and notices in group 3, the rest in group 0; so the reward, alert or
+			// notice that a shown popup opens shows over it at once
+			foreach (var pop in new[] { "RewardGoldPopUp", "RewardCouponPopUp", "SpecialEventPopUp_1", "PackagePopUp", "ReviewPopUp" })
+				Shapes.Values[pop + ".groupId"] = 2;
+			foreach (var pop in new[] { "OkPopUpManager", "OkCancelPopUp", "NoticePopUp" })
+				Shapes.Values[pop + ".groupId"] = 3;
+			// the look-change share popup: the screenshot share panel on an OK popup's layer (in group 3), its shot
 			// taken by its own camera sized by a box collider
 			Shapes.With["SNSImageShareScreenShot"] = new[] { "OkPopUpManager", "Animator" };
 			Shapes.With["SNSImageShareScreenShot.sShotObj"] = new[] { "BoxCollider", "Camera" };
+			Shapes.Wiring["SNSImageShareScreenShot"] = c => c.GetComponent<OkPopUpManager>().groupId = 3;
 			// one standing boy in the spin-off and date invitations; a label per boy in the his-room list;
 			// a mark per special event link (SpecialEventMark)
 			Shapes.Lengths["SpinOffPopUp.character"] = 1;
@@ -86,15 +94,30 @@ namespace Host
 				var pop = (GoldChargePopUp)c;
 				var events = new[] { "ShareFaceBook", "ShareTiwtter", "FollowTiwtter", "AddYellowIDKakao", "SubscribeFaceBook", "SubscribeKakaoStory" };
 				for (int i = 0; i < events.Length; i++) pop.Btns[i].onClick.Add(new EventDelegate(pop, events[i]));
+				pop.videoBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(pop, "VideoCharge"));
 				for (int i = 0; i < pop.TLImage.image.Length; i++)
 					pop.TLImage.image[i] = UnityEngine.Resources.Load<UnityEngine.Sprite>("global/res/" + (TransLanguageManager.LanguageType)i + "/GoldCharge/img_twitter_share");
 			};
+			Shapes.With["GoldChargePopUp.videoBtn"] = new[] { "UIButton" };
 			Shapes.With["SNSImageShare.twitBtn"] = new[] { "UIButton" };
-			Shapes.Wiring["IllustBtnPopUp"] = c =>
+			// a touch on the picture closes the illustration, the date cut and the cut (once their opening clip
+			// has ended); the tick boxes of the time event and the packages save their value
+			Shapes.Wiring["IllustBtnPopUp"] = Shapes.Wiring["DateMinicutBtnPopUp"] = c =>
 			{
-				var sns = ((IllustBtnPopUp)c).sns;
-				sns.twitBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(sns, "twitBtnClicked"));
+				var pop = (IllustBtnPopUp)c;
+				pop.sns.twitBtn.GetComponent<UIButton>().onClick.Add(new EventDelegate(pop.sns, "twitBtnClicked"));
+				pop.TouchObj.onClick.Add(new EventDelegate(pop, "EndLayer"));
 			};
+			Shapes.Wiring["MinicutPopUp"] = c => { var pop = (MinicutPopUp)c; pop.TouchObj.onClick.Add(new EventDelegate(pop, "EndLayer")); };
+			Shapes.With["DateMinicutBtnPopUp"] = new[] { "Animator" };
+			foreach (var pop in new[] { "SpecialEventPopUp_1", "PackagePopUp" })
+				Shapes.Wiring[pop] = c =>
+				{
+					var box = (UIToggle)c.GetType().GetField("checkBox").GetValue(c);
+					var d = new EventDelegate((UnityEngine.MonoBehaviour)c, "setCheckbox");
+					d.parameters[0] = new EventDelegate.Parameter(box, "value");
+					box.onChange.Add(d);
+				};
 			// end region shop
 
 			// region system
