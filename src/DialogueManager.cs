@@ -523,7 +523,6 @@ public class DialogueManager : MonoBehaviour {
         dIdx -= 2;
         Dialogue[dIdx + 1].Direct1 = Dialogue[dIdx + 1].Direct2 = "0";
         nextDialogue();
-        nextDialogue();
     }
 
     bool isProcess = false;

@@ -193,5 +193,18 @@ namespace Tests
 			Assert.DoesNotContain("*", saved);
 			Assert.Equal(path + "|2|2", string.Join("|", saved.Split('|').Take(3)));
 		}
+
+		[Fact]
+		public void SkipOnAReadStoryWithNoChoiceLeftShowsTheLastRowAndEndsOnTheNextTap()
+		{
+			var p = ToRoom();
+			Data.ReadXmlList.addItem(Xml("Episode/episode_1"));
+			var dm = Rows(p, Xml("Episode/episode_1"), Say("zero"), Say("one"), Say("end"));
+			p.Do("tap DialogueManager SkipBtnClick");
+			Assert.Equal("end", dm.obj.mentBoxLabel.text);
+			Assert.Equal("Story", Scene());
+			p.Do("tap DialogueManager nextDialogue", "wait 1");
+			Assert.Equal("MyRoom", Scene());
+		}
 	}
 }
