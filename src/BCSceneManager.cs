@@ -38,6 +38,8 @@ public class BCSceneManager : Singleton<BCSceneManager>
 	public float sceneChageStartDelay = 0f;
 
 	List<SceneInfo> stack = new List<SceneInfo>();
+	Queue<IEnumerator> pending = new Queue<IEnumerator>();
+	List<string> asked = new List<string>();
 	bool isChanging = false;
 
 	void Update()
@@ -77,9 +79,25 @@ public class BCSceneManager : Singleton<BCSceneManager>
 				downTo = sceneName;
 				break;
 		}
-		// One change at a time: an action asked for while a scene is changing is dropped.
+		// One change at a time: an action asked for while a scene is changing runs after it, and an
+		// action asked again while it waits or runs is the same one.
+		string key = action + ":" + downTo + ":" + sceneName;
+		if (asked.Contains(key))
+			return;
+		asked.Add(key);
+		pending.Enqueue(Change(action, downTo, sceneName, data));
 		if (!isChanging)
-			StartCoroutine(Change(action, downTo, sceneName, data));
+			StartCoroutine(RunPending());
+	}
+
+	IEnumerator RunPending()
+	{
+		isChanging = true;
+		while (pending.Count > 0) {
+			yield return StartCoroutine(pending.Dequeue());
+			asked.RemoveAt(0);
+		}
+		isChanging = false;
 	}
 
 	IEnumerator Change(ACTION action, string downTo, string sceneName, Dictionary<string, object> data)
@@ -90,7 +108,6 @@ public class BCSceneManager : Singleton<BCSceneManager>
 		if (target == string.Empty)
 			yield break;
 
-		isChanging = true;
 		sceneChageStartDelay = 0f;
 		if (SceneChageStart != null)
 			SceneChageStart(target);
@@ -122,7 +139,6 @@ public class BCSceneManager : Singleton<BCSceneManager>
 				break;
 		}
 		Load(CurrentScene());
-		isChanging = false;
 
 		if (SceneChageEnd != null)
 			SceneChageEnd(CurrentScene().name);

@@ -19,6 +19,24 @@ public class PrologueState : MonoBehaviour {
 	/// </summary>
 	public float playTime = 3f;
 
+	void OnEnable()
+	{
+		BCSceneManager.Instance.SceneChageStart += Leave;
+	}
+
+	void OnDisable()
+	{
+		BCSceneManager.Instance.SceneChageStart -= Leave;
+	}
+
+	/// <summary>
+	/// A stage whose scene is being left (the prologue's skip) does not end: no story follows it.
+	/// </summary>
+	void Leave(string sceneName)
+	{
+		OnEndState = null;
+	}
+
 	IEnumerator Start()
 	{
 		yield return new WaitForSeconds(playTime);

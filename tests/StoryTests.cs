@@ -206,5 +206,18 @@ namespace Tests
 			p.Do("tap DialogueManager nextDialogue", "wait 1");
 			Assert.Equal("MyRoom", Scene());
 		}
+
+		[Theory]
+		[InlineData("wait 3.1")]
+		[InlineData("wait 3.6")]
+		public void SkipLateInAStageLeavesNoPrologueAfterTheNextStory(string late)
+		{
+			var p = ToPrologue().Do(late, "tap PrologueManager SkipBtnClick", "wait 3");
+			Close(p);
+			p.Mark().Do("tap MyRoomManager GoSchoolBtnClicked", "tap StoryCoverManager CoverTouch");
+			PlayOut(p);
+			Assert.False(p.Saw("scene load Prologue"));
+			Assert.Equal("MyRoom", Scene());
+		}
 	}
 }
