@@ -20,6 +20,7 @@ namespace Tests
 			AssetBundleManager.UnloadAll(false);
 			typeof(BundleManager.BundleLogic).GetField("OnCompleteLoad", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 			TransLanguageManager.Instance = new TransLanguageManager.instance();
+			baseManager.fadeDuration = 0.7f;
 			Device.Online = true;
 			Game = new HostGame(Output);
 			Game.Boot(saveFolder);

@@ -73,7 +73,7 @@ namespace Tests
 			Assert.Equal(600 + 60 + 10000 - int.Parse(ShopManager.Instance.getShopItemData["101016"].price) + 14000, Data.Gold);
 
 			p.Do("tap MainManager couponBtnClick").Mark().Do("tap CouponPopUp okBtnClicked EVNT-GOLD-0060", "wait 1");
-			Assert.True(p.Saw(Text("CUA")));
+			Assert.True(p.Saw(Text("CUBU")));
 			p.Do("tap OkPopUpManager.okBtn OnClick", "wait 2", "offline", "tap MainManager couponBtnClick").Mark()
 				.Do("tap CouponPopUp okBtnClicked EVNT-GOLD-0060");
 			Assert.True(p.Saw(Text("NETWORK_ERROR_2")));

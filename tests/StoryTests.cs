@@ -208,8 +208,8 @@ namespace Tests
 		}
 
 		[Theory]
-		[InlineData("wait 3.1")]
-		[InlineData("wait 3.6")]
+		[InlineData("wait 3.3")]
+		[InlineData("wait 3.9")]
 		public void SkipLateInAStageLeavesNoPrologueAfterTheNextStory(string late)
 		{
 			var p = ToPrologue().Do(late, "tap PrologueManager SkipBtnClick", "wait 3");

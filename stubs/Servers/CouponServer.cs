@@ -2,7 +2,7 @@
 // "userId" checks the code against a small table and answers JSON that CouponManager reads:
 // {"code":"OK","desc":..,"rewards":[{"compIdx":k,"compCnt":n},..]} (kinds 0..4 of CouponPopUp.getReward)
 // or {"code":c,"desc":..} with one of the failure codes CouponPopUp.Onfailed knows: IC unknown code,
-// CEA expired, CUA already used by this user, CUBU a one-user code already used by another user, NEU no
+// CEA expired, CUBU already used by this user, CUA a one-user code already used by another user, NEU no
 // user id. Each user's uses are remembered.
 using System;
 using System.Collections.Generic;
@@ -48,8 +48,8 @@ namespace StandIn.Servers
 			if (string.IsNullOrEmpty(userId)) return Failure("NEU", "no such user");
 			if (!Table.TryGetValue(code, out coupon)) return Failure("IC", "invalid coupon code");
 			if (TimeServer.UtcNow >= coupon.expires) return Failure("CEA", "coupon expired");
-			if (users.Contains(userId)) return Failure("CUA", "coupon already used");
-			if (coupon.oneUser && users.Count > 0) return Failure("CUBU", "coupon already used by another user");
+			if (users.Contains(userId)) return Failure("CUBU", "coupon already used");
+			if (coupon.oneUser && users.Count > 0) return Failure("CUA", "coupon already used by another user");
 
 			users.Add(userId);
 			ServerState.CouponUses[code] = users;
