@@ -38,8 +38,10 @@ public class BCSceneManager : Singleton<BCSceneManager>
 	public float sceneChageStartDelay = 0f;
 
 	List<SceneInfo> stack = new List<SceneInfo>();
-	Queue<IEnumerator> pending = new Queue<IEnumerator>();
-	List<string> asked = new List<string>();
+	/// <summary>
+	/// The changes asked for, by action, target and scene name; the first one runs until it is done.
+	/// </summary>
+	List<KeyValuePair<string, IEnumerator>> pending = new List<KeyValuePair<string, IEnumerator>>();
 	bool isChanging = false;
 
 	void Update()
@@ -82,10 +84,9 @@ public class BCSceneManager : Singleton<BCSceneManager>
 		// One change at a time: an action asked for while a scene is changing runs after it, and an
 		// action asked again while it waits or runs is the same one.
 		string key = action + ":" + downTo + ":" + sceneName;
-		if (asked.Contains(key))
+		if (pending.Exists(p => p.Key == key))
 			return;
-		asked.Add(key);
-		pending.Enqueue(Change(action, downTo, sceneName, data));
+		pending.Add(new KeyValuePair<string, IEnumerator>(key, Change(action, downTo, sceneName, data)));
 		if (!isChanging)
 			StartCoroutine(RunPending());
 	}
@@ -94,8 +95,8 @@ public class BCSceneManager : Singleton<BCSceneManager>
 	{
 		isChanging = true;
 		while (pending.Count > 0) {
-			yield return StartCoroutine(pending.Dequeue());
-			asked.RemoveAt(0);
+			yield return StartCoroutine(pending[0].Value);
+			pending.RemoveAt(0);
 		}
 		isChanging = false;
 	}
