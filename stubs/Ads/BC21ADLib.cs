@@ -1,8 +1,5 @@
 // Stand-in for the ad plug-in's BC21ADLib (the plug-in and its ad service are not here): the ad icon, the
-// mid (interstitial) ad and the exit ad, each request said in the trace. The mid and exit ads stay on
-// screen until the player closes them (UserClose, the player's touch on the ad's own buttons); closing the
-// exit ad with its exit button quits the app, as the live plug-in does.
-using UnityEngine;
+// mid (interstitial) ad and the exit ad, each request said in the trace.
 
 public static class BC21ADLib
 {
@@ -15,8 +12,6 @@ public static class BC21ADLib
 	public static bool IsClosedADFront { get; private set; } = true;
 	/// <summary>True while a mid ad is on screen.</summary>
 	public static bool IsActiveADMid { get; private set; }
-
-	private static bool isActiveADEnd;
 
 	public static void ReqADIcon(bool isShow)
 	{
@@ -36,26 +31,6 @@ public static class BC21ADLib
 
 	public static void ReqADEnd()
 	{
-		isActiveADEnd = true;
 		StandIn.Trace.Write("ad end");
-	}
-
-	/// <summary>
-	/// The player closing the ad on screen: the exit ad's exit button (exitApp) quits the app, its cancel
-	/// button or a mid ad's close button just closes it.
-	/// </summary>
-	public static void UserClose(bool exitApp)
-	{
-		if (isActiveADEnd)
-		{
-			isActiveADEnd = false;
-			StandIn.Trace.Write(exitApp ? "ad end exit" : "ad end closed");
-			if (exitApp) Application.Quit();
-		}
-		else if (IsActiveADMid)
-		{
-			IsActiveADMid = false;
-			StandIn.Trace.Write("ad mid closed");
-		}
 	}
 }

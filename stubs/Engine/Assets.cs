@@ -28,7 +28,6 @@ namespace StandIn
 			}
 		}
 		public static string Resources { get { return Path.Combine(Top, "src", "Resources"); } }
-		public static string Bundles { get { return Path.Combine(Top, "stubs", "bundles"); } }
 
 		static readonly Dictionary<string, HashSet<string>> lists = new Dictionary<string, HashSet<string>>();
 		/// <summary>The names listed in a folder's placeholders.txt.</summary>
@@ -430,8 +429,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public class AssetBundle : Object

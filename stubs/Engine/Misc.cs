@@ -55,10 +55,7 @@ namespace UnityEngine
 		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
-		public static Color black { get { return new Color(0, 0, 0, 1); } }
 		public static Color clear { get { return new Color(0, 0, 0, 0); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1); } }
-		public static Color red { get { return new Color(1, 0, 0, 1); } }
 	}
 
 	public struct Rect
@@ -87,14 +84,11 @@ namespace UnityEngine
 	{
 		public static float time, deltaTime, realtimeSinceStartup;
 		public static int frameCount;
-		public static float timeScale = 1f;
-		public static float unscaledDeltaTime { get { return deltaTime; } }
 	}
 
 	public static class Random
 	{
 		static System.Random rng = new System.Random(7);
-		public static void InitState(int seed) { rng = new System.Random(seed); }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
 		public static float value { get { return (float)rng.NextDouble(); } }
@@ -106,7 +100,6 @@ namespace UnityEngine
 		public static bool Verbose;
 		public static readonly List<string> Errors = new List<string>();
 		public static void Log(object message) { if (Verbose) Console.Error.WriteLine("debug: " + message); }
-		public static void LogWarning(object message) { Log(message); }
 		public static Action<string> Sink;
 		public static void LogError(object message) { Errors.Add(message + string.Empty); Log(message); if (Sink != null) Sink(message + string.Empty); }
 		public static void LogException(Exception e) { LogError(e); }
@@ -124,7 +117,6 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage = SystemLanguage.ChineseSimplified;
 		public static int targetFrameRate;
 		public static bool isPlaying { get { return true; } }
-		public static string identifier = "com.studio.datingstory";
 		public static string version = "1.0";
 		public static NetworkReachability internetReachability { get { return StandIn.Device.Online ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; } }
 		public static string persistentDataPath { get { return StandIn.Storage.Folder ?? Path.GetTempPath(); } }
@@ -158,11 +150,8 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { string v; int i; return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue; }
-		public static void SetFloat(string key, float value) { Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-		public static float GetFloat(string key, float defaultValue = 0f) { string v; float f; return Values.TryGetValue(key, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? f : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save()
 		{
 			if (values != null) StandIn.Storage.Write(StandIn.Storage.PrefsFile, values);
@@ -187,7 +176,6 @@ namespace UnityEngine
 		internal static void Clear() { down.Clear(); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key.ToString().ToLowerInvariant()); }
 		public static bool GetKeyDown(string key) { return down.Contains(key.ToLowerInvariant()); }
-		public static bool GetKeyUp(KeyCode key) { return false; }
 	}
 
 	public sealed class GUILayoutOption { }
@@ -220,7 +208,6 @@ namespace UnityEngine
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Hit(text); }
-		public static void Label(string text, params GUILayoutOption[] options) { }
 	}
 
 	/// <summary>Animation states whose clip ends with an event calling a method on the object.</summary>
@@ -249,7 +236,6 @@ namespace UnityEngine
 		}
 		public const float ClipLength = 0.3f;
 		public string state = string.Empty;
-		public float speed = 1f;
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -262,10 +248,6 @@ namespace UnityEngine
 		}
 		public void PlayInFixedTime(string stateName) { Play(stateName); }
 		public void PlayInFixedTime(string stateName, int layer) { Play(stateName); }
-		public void SetTrigger(string name) { Play(name); }
-		public void SetBool(string name, bool value) { }
-		public void SetInteger(string name, int value) { }
-		public void Rebind() { }
 	}
 
 	public class Camera : Behaviour
@@ -296,8 +278,6 @@ namespace UnityEngine
 			var head = new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
 			return head.Concat(pixels).ToArray();
 		}
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
-		public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
 	}
 
 	public class SpriteRenderer : Behaviour

@@ -24,11 +24,9 @@ namespace UnityEngine
 		public override bool Equals(object o) { return o is Object other ? this == other : o == null && Dead(this); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
 		public override string ToString() { return name; }
-		public int GetInstanceID() { return GetHashCode(); }
 
 		public static void Destroy(Object obj) { World.Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { World.Destroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { World.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) { }
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
@@ -214,7 +212,6 @@ namespace UnityEngine
 		public void CancelInvoke() { World.CancelInvoke(this, null); }
 		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
 		public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class Transform : Component, IEnumerable
@@ -240,8 +237,6 @@ namespace UnityEngine
 		public Vector3 position { get { return parentT == null ? localPosition : parentT.position + localPosition; } set { localPosition = parentT == null ? value : value - parentT.position; } }
 		public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
 		public Vector3 eulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return localScale; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 		public Transform root { get { return parentT == null ? this : parentT.root; } }
@@ -255,14 +250,7 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string path) { return Find(path); }
-		public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
-		public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
-		public void SetAsFirstSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Insert(0, this); } }
-		public int GetSiblingIndex() { return parentT == null ? 0 : parentT.children.IndexOf(this); }
 		internal void SetParentQuiet(Transform p) { parentT = p; p.children.Add(this); }
-		public void DetachChildren() { foreach (var c in children.ToArray()) c.parent = null; }
-		public void Translate(Vector3 v) { localPosition += v; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 	}
 

@@ -14,11 +14,10 @@ namespace UnityEngine
 		public readonly Dictionary<string, string> fields = new Dictionary<string, string>();
 		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
 		public void AddField(string fieldName, int i) { fields[fieldName] = i.ToString(); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null) { fields[fieldName] = Convert.ToBase64String(contents); }
 		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(p => WWW.EscapeURL(p.Key) + "=" + WWW.EscapeURL(p.Value)))); } }
 	}
 
-	public class WWW : IDisposable
+	public class WWW
 	{
 		public const float Latency = 0.2f;
 		readonly float startTime;
@@ -55,10 +54,8 @@ namespace UnityEngine
 		public byte[] bytes { get { return isDone ? (reply.bytes ?? Encoding.UTF8.GetBytes(reply.text ?? string.Empty)) : new byte[0]; } }
 		AssetBundle bundle;
 		public AssetBundle assetBundle { get { if (bundle == null && isDone && reply.bundleDir != null) bundle = AssetBundle.LoadFromFile(reply.bundleDir); return bundle; } }
-		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? string.Empty); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? string.Empty); }
 	}
 
 	public static class Caching

@@ -6,7 +6,6 @@ using UnityEngine;
 public class UIGrid : MonoBehaviour
 {
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 
 	public void Reposition()
 	{
