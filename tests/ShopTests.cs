@@ -50,7 +50,7 @@ namespace Tests
 			BillingServer.RecordPaidPurchase(CouponID.Instance.UserID, "ilzzinch_package_9999");
 			p.Mark().Do("tap GoldChargePopUp OnClickRestoreButton", "wait 3");
 			Assert.True(p.Saw("billing consumed ref1"));
-			Assert.True(p.Saw("mentLabel: +10000 " + Text("GOLD")));
+			Assert.True(p.Saw("mentLabel: +10000 " + T("GOLD")));
 			Assert.True(Data.Gold > gold && Data.ItemBuyList.ContainsItem("302001") && Data.ItemBuyList.ContainsItem("101016"));
 			p.Mark().Do("tap GoldChargePopUp OnClickRestoreButton", "wait 3");
 			Assert.False(p.Saw("+10000"));
@@ -73,10 +73,10 @@ namespace Tests
 			Assert.Equal(600 + 60 + 10000 - int.Parse(ShopManager.Instance.getShopItemData["101016"].price) + 14000, Data.Gold);
 
 			p.Do("tap MainManager couponBtnClick").Mark().Do("tap CouponPopUp okBtnClicked EVNT-GOLD-0060", "wait 1");
-			Assert.True(p.Saw(Text("CUBU")));
+			Assert.True(p.Saw(T("CUBU")));
 			p.Do("tap OkPopUpManager.okBtn OnClick", "wait 2", "offline", "tap MainManager couponBtnClick").Mark()
 				.Do("tap CouponPopUp okBtnClicked EVNT-GOLD-0060");
-			Assert.True(p.Saw(Text("NETWORK_ERROR_2")));
+			Assert.True(p.Saw(T("NETWORK_ERROR_2")));
 			Assert.Equal("layers: CouponPopUp, OkPopUpManager", Layers());
 			Assert.False(p.Saw("request http://coupon.example"));
 			p.Do("online");
@@ -131,7 +131,7 @@ namespace Tests
 			Assert.True(p.Saw("ad banner main"));
 			p.Do("offerwall 300");
 			Assert.Equal(300, Data.Gold);
-			Assert.True(p.Saw("mentLabel: +300 " + Text("GOLD")));
+			Assert.True(p.Saw("mentLabel: +300 " + T("GOLD")));
 			p.Do("tap NoticePopUp screenTouch", "wait 1", "tap MainManager EventBtnClicked").Mark().Do("back", "wait 1");
 			Assert.True(p.Saw("ad icon"));
 			p.Mark().Do("gui Show VideoAds", "wait 16");
@@ -202,7 +202,5 @@ namespace Tests
 			return Layers().Substring(7).Split(',')
 				.Select(s => s.Replace("(waiting)", "").Trim()).Where(s => s.Length > 0).ToList();
 		}
-
-		static string Text(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
 	}
 }

@@ -11,7 +11,6 @@ namespace Tests
 	public class StoryTests
 	{
 		static string Xml(string story) { return TransLanguageManager.dataPath + "StoryScene/xml/" + story; }
-		static string Text(string key) { return TransLanguageManager.Instance.getTranslateText(key); }
 		static DialogueManager Dm { get { return (DialogueManager)Host.HostGame.Newest("DialogueManager"); } }
 
 		/// <summary>A new game named Kim Chul, downloaded, up to the prologue's first stage.</summary>
@@ -71,10 +70,10 @@ namespace Tests
 		{
 			var p = new Play().Do("tap IntroManager EnterGame", "tap MainManager RecordBtnClicked", "tap OkPopUpManager.okBtn OnClick",
 				"wait 8", "back", "tap MainManager StartBtnClicked", "tap InsertNamePopUp okBtnClicked \"\" Chul");
-			Assert.True(p.Saw("label messageLabel: " + Text("NAME_ALERT_1")));
+			Assert.True(p.Saw("label messageLabel: " + T("NAME_ALERT_1")));
 			Assert.Equal("layers: InsertNamePopUp, OkPopUpManager", Play.Layers());
 			p.Do("tap OkPopUpManager.okBtn OnClick", "tap InsertNamePopUp okBtnClicked Kim Chul");
-			Assert.True(p.Saw("'Kim Chul'" + Text("NAME_ALERT_2")));
+			Assert.True(p.Saw("'Kim Chul'" + T("NAME_ALERT_2")));
 			Assert.Equal("layers: InsertNamePopUp, OkCancelPopUp", Play.Layers());
 			p.Do("tap OkCancelPopUp Ok");
 			Assert.Equal("Prologue", Scene());
@@ -103,7 +102,7 @@ namespace Tests
 			Assert.Equal(10, Data.LikePoint[1]);
 			Assert.True(p.Saw("label mentBoxLabel: 还差一点……"));
 			p.Mark().Do("back");
-			Assert.True(p.Saw("label message: " + Text("STORY_BACK_ALERT")));
+			Assert.True(p.Saw("label message: " + T("STORY_BACK_ALERT")));
 			Close(p.Do("tap OkCancelPopUp Ok", "wait 1"));
 			Assert.Equal("MyRoom", Scene());
 			p.Mark().Do("tap MyRoomManager GoSchoolBtnClicked", "tap StoryCoverManager CoverTouch", "tap DialogueManager nextDialogue");
@@ -129,7 +128,7 @@ namespace Tests
 			int gold = Data.Gold;
 			Data.Gold = 10;
 			p.Mark().Do("tap Choice OnChoice 0", "tap OkCancelPopUp Ok");
-			Assert.True(p.Saw("label message: " + Text("RECHARGE_GOLD")));
+			Assert.True(p.Saw("label message: " + T("RECHARGE_GOLD")));
 			p.Do("tap OkCancelPopUp Ok", "wait 1");
 			Assert.NotNull(Host.HostGame.Newest("GoldChargePopUp"));
 			p.Do("back", "wait 1");

@@ -3,7 +3,6 @@
 // while the host is offline. The bundle cache is kept beside the host's PlayerPrefs.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 
