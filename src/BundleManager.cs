@@ -154,11 +154,11 @@ public class BundleManager : MonoBehaviour
         public BundleLogic()
         {
             string[] bundleUrl = new string[] { // 서버 주소
-                "http://bundles.example/game/Android/",  // Kor
-                "http://bundles.example/game_global/Android/JPN/", // JPN
-                "http://bundles.example/game_global/Android/THA/",  // THA
-                "http://bundles.example/game_global/Android/CHN/", // CHN
-                "http://bundles.example/game/Android/",  // Kor
+                "https://bundles.example/game/Android/",  // Kor
+                "https://bundles.example/game_global/Android/JPN/", // JPN
+                "https://bundles.example/game_global/Android/THA/",  // THA
+                "https://bundles.example/game_global/Android/CHN/", // CHN
+                "https://bundles.example/game/Android/",  // Kor
             };
 
             // Indexed by the GlobalLanguage value; the array needs an entry for every value of

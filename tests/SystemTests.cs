@@ -40,6 +40,7 @@ namespace Tests
 			Assert.True(p.Saw("label messageLabel: " + T("RESOURCE_ALERT_1")));
 			Downloaded(p);
 			Assert.True(p.Saw("scene load Resource"));
+			Assert.True(p.Saw("request https://bundles.example/") && !p.Saw("request http://bundles"));
 			Assert.True(p.Saw("sprite bg: 1") && p.Saw("sprite bg: 2"));
 			Assert.Contains(Enumerable.Range(1, 6).Select(i => "label message: " + T("RESOURCE_DOWN-MENT_" + i)), p.Saw);
 			Assert.True(p.Saw("label progressLabel: 50% (3/9)"));
@@ -70,7 +71,7 @@ namespace Tests
 			{
 				Downloaded(new Play(folder)).Do("quit");
 				var p = new Play(folder).Mark().Do("tap IntroManager EnterGame", "tap MainManager RecordBtnClicked");
-				Assert.False(p.Saw("request http://bundles.example"));
+				Assert.False(p.Saw("bundles.example"));
 				Assert.False(p.Saw(T("RESOURCE_ALERT_1")));
 				Assert.True(p.Saw("scene load Record"));
 			}

@@ -1,5 +1,5 @@
 // Stand-in for the asset-bundle server (not here): a bundle URL of BundleManager.BundleLogic,
-// http://bundles.example/<path>/<bundle>, is answered with the folder stubs/bundles/<bundle>, or 404.
+// https://bundles.example/<path>/<bundle>, is answered with the folder stubs/bundles/<bundle>, or 404.
 using System;
 using System.Collections.Generic;
 using System.IO;
