@@ -62,8 +62,8 @@ public class BecomeVideoAds : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Close, show, complete and reward failure all raise VideoAdsCancel, so one ad can raise it
-	/// several times, even after a reward.
+	/// Close and reward failure raise VideoAdsCancel; an ad shown or played to its end is no
+	/// cancellation.
 	/// </summary>
 	private void OnAdCloseCallback(string msg)
 	{
@@ -74,17 +74,9 @@ public class BecomeVideoAds : MonoBehaviour
 	}
 	private void OnAdShowSuccessCallback(string msg)
 	{
-		if (VideoAdsCancel != null)
-		{
-			VideoAdsCancel();
-		}
 	}
 	private void OnAdCompleteCallback(string msg)
 	{
-		if (VideoAdsCancel != null)
-		{
-			VideoAdsCancel();
-		}
 	}
 	private void OnAdRewardFailedCallback(string msg)
 	{

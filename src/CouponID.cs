@@ -101,7 +101,7 @@ public class CouponID : Singleton<CouponID>
                 if (this.getUserIDRetry < this.retryTime)
                 {
                     this.getUserIDRetry++;
-                    StartCoroutine(getUserID_process());
+                    StartCoroutine(getUserID_process(SuccessCallback, FailCallback));
                 }
                 else
                 {

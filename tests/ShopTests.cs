@@ -79,7 +79,13 @@ namespace Tests
 			Assert.True(p.Saw(T("NETWORK_ERROR_2")));
 			Assert.Equal("layers: CouponPopUp, OkPopUpManager", Layers());
 			Assert.False(p.Saw("request http://coupon.example"));
-			p.Do("online");
+
+			// a user id asked for while the network drops for a moment still answers its caller
+			bool answered = false;
+			CouponID.Instance.DeleteBecomeUserID();
+			CouponID.Instance.getUserID(() => answered = true);
+			p.Do("wait 0.1", "online", "wait 2");
+			Assert.True(answered);
 		}
 
 		[Fact]
@@ -171,8 +177,13 @@ namespace Tests
 		{
 			var p = ToMyRoom().Do("tap GoldBar chargeBtnClick");
 			int gold = Data.Gold;
-			for (int i = 0; i < 5; i++) p.Do("tap GoldChargePopUp VideoCharge", "wait 16");
 			var pop = (GoldChargePopUp)Host.HostGame.Newest("GoldChargePopUp");
+			int cancels = 0;
+			BecomeVideoAds.VideoAdsCancel += () => cancels++;
+			p.Do("tap GoldChargePopUp VideoCharge", "wait 1");
+			Assert.Equal(0, cancels);
+			p.Do("wait 15");
+			for (int i = 1; i < 5; i++) p.Do("tap GoldChargePopUp VideoCharge", "wait 16");
 			Assert.Equal(5, Data.VideoCount);
 			Assert.Equal(gold + 300, Data.Gold);
 			Assert.Equal("[5/5]", pop.vCountLabel.text);
