@@ -23,12 +23,12 @@ public class PhoneAlarm : MonoBehaviour {
 		GetComponent<BoxCollider>().enabled = false;
 	}
 	/// <summary>
-	/// Advances the story before opening the phone, so the next row already sees the phone as
+	/// Opens the phone before advancing the story, so the next row already sees the phone as
 	/// active.
 	/// </summary>
 	public void AlarmClicked(){
-		obj.Dialogue.nextDialogue ();
 		obj.phone.gameObject.SetActive (true);
+		obj.Dialogue.nextDialogue ();
 		AlarmOff ();
 	}
 }

@@ -114,6 +114,13 @@ namespace Tests
 			Assert.Equal(10, Data.LikePoint[1]);
 			Assert.False(Data.RestoreList.ContainsStoryXml(Xml("Episode/episode_1")));
 			Assert.True(Data.ReadXmlList.ContainsItem(Xml("Episode/episode_1")));
+
+			// a touch on the phone alarm opens the phone before the next row, so no one is drawn behind it
+			var dm = Rows(p, Xml("Episode/episode_1"), new Row { Direct1 = "ph_alarm", Dir_Detail_1 = "receive" }, new Row { Ment1 = "hi", Ch_Id = 3 });
+			p.Do("tap PhoneAlarm AlarmClicked");
+			Assert.Equal("hi", dm.obj.mentBoxLabel.text);
+			Assert.True(dm.obj.phone.gameObject.activeSelf);
+			Assert.All(dm.obj.Character.Positions, t => Assert.Equal(0, t.childCount));
 		}
 
 		[Fact]
