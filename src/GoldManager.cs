@@ -165,12 +165,9 @@ public class GoldManager : MonoBehaviour
             }
 
             string eqId = "101016";
-            // BuyItem charges the item's gold price through loseGold, so the equip runs only if
-            // the balance covers it.
-            Singleton<ShopManager>.Instance.BuyItem(eqId, () =>
-            {
-                Singleton<ShopManager>.Instance.EquipItem(0, eqId, null);
-            });
+            // The paid package gives its item without charging gold, then equips it.
+            Singleton<ShopManager>.Instance.BuyComplete(eqId);
+            Singleton<ShopManager>.Instance.EquipItem(0, eqId, null);
 
             if (BCSceneManager.Instance.CurrentScene().name == SceneList.MyRoom.ToString()
             && BCSceneManager.Instance.CurrentScene().scene != null)
