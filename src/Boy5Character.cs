@@ -76,7 +76,7 @@ public class Boy5Character : Character {
                 
                 // A hat already on must be swapped to the variant matching the new set before the
                 // set image changes.
-                if (hatImgs.Contains(parts[(int)PART.hair].sprite2D.name)) {
+                if (parts[(int)PART.hair].sprite2D != null && hatImgs.Contains(parts[(int)PART.hair].sprite2D.name)) {
                     if (imgName == hoodImg) {
                         parts[(int)PART.hair].sprite2D = bundle.LoadAsset<Sprite>(hatImgs[1] + ".png");
                     } else {
@@ -99,7 +99,7 @@ public class Boy5Character : Character {
                     parts[(int)PART.face].depth = 11;
                     parts[(int)PART.set].depth  = 12;
                     parts[(int)PART.hair].depth = 13;
-                    if (parts[(int)PART.hair].sprite2D.name == basicImgs[(int)PART.hair]) {
+                    if (parts[(int)PART.hair].sprite2D != null && parts[(int)PART.hair].sprite2D.name == basicImgs[(int)PART.hair]) {
                         parts[(int)PART.hair].sprite2D = null;
                     }
                 } else {

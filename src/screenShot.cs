@@ -53,6 +53,7 @@ public class screenShot : MonoBehaviour
             byte[] bytes = screenShot.EncodeToPNG();
             string filename = ScreenShotName(resWidth, resHeight);
             System.IO.File.WriteAllBytes(filename, bytes);
+            Destroy(screenShot);
             takeHiResShot = false;
             // The camera stays disabled between captures, so it renders only on request.
             GetComponent<Camera>().enabled = false;
@@ -73,6 +74,7 @@ public class screenShot : MonoBehaviour
         GetComponent<Camera>().Render();
         RenderTexture.active = rt;
         screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
+        screenShot.Apply();
         GetComponent<Camera>().targetTexture = null;
         RenderTexture.active = null;
         Destroy(rt);
