@@ -46,6 +46,7 @@ public class EquipItemManager : MonoBehaviour {
 		
 		this.ItemSprite.spriteName = spriteName;
 		this.ItemSprite.MakePixelPerfect();
+		this.ItemSprite.gameObject.SetActive(true);
 
 		// Clears any old 2D sprite so only the atlas icon shows.
 		if (this.Item2DSprite != null) this.Item2DSprite.sprite2D = null;
@@ -79,6 +80,7 @@ public class EquipItemManager : MonoBehaviour {
 		if (this.ItemSprite != null) {
 			this.ItemSprite.spriteName = item.iconImg;
 			this.ItemSprite.MakePixelPerfect();
+			this.ItemSprite.gameObject.SetActive(true);
 		} else if (this.Item2DSprite != null) {
 			this.Item2DSprite.sprite2D = Resources.Load<Sprite>(resPath + item.iconImg);
 			this.Item2DSprite.MakePixelPerfect();

@@ -61,11 +61,10 @@ public class MainManager : BCScene {
 	}
 
 	void dailyEventCheck() {
-		// Only with a successful server time; the daily flag resets when the day of year differs.
+		// Only with a successful server time; the daily flag resets when the date differs.
 		if (TimeManager.Instance.isSuccess) {
 			var now = TimeManager.Instance.Now;
-			// Compares day of year only, so the same date a year later does not reset.
-			if (now.DayOfYear != DataTable.Instance.EventLastTime.DayOfYear) {
+			if (now.Date != DataTable.Instance.EventLastTime.Date) {
 				DataTable.Instance.IsEventCheck = false;
 				DataTable.Instance.EventLastTime = TimeManager.Instance.Now;
 			}

@@ -11,6 +11,7 @@ public class NoticePopUp : BCLayer {
 	}
 
 	public void screenTouch() {
+		StopCoroutine ("AutoClose");
 		EndLayer ();
 	}
 

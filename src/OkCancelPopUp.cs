@@ -104,8 +104,8 @@ public class OkCancelPopUp : BCLayer {
 	}
 
 	/// <summary>
-	/// OnClose is cleared after it runs so a reused popup does not repeat it. Only okBtn listeners
-	/// are cleared. With isDontDestroy the object is only hidden for reuse.
+	/// OnClose is cleared after it runs so a reused popup does not repeat it, and so are both
+	/// buttons' listeners. With isDontDestroy the object is only hidden for reuse.
 	/// </summary>
 	public void closePopUP() {
 
@@ -117,6 +117,7 @@ public class OkCancelPopUp : BCLayer {
 		}
 
 		okBtn.onClick.Clear ();
+		cancelBtn.onClick.Clear ();
 
 		if (cautionLabel != null) {
 			cautionLabel.gameObject.SetActive (false);
