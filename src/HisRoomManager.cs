@@ -209,7 +209,7 @@ public class HisRoomManager : BCScene {
 
         AssetBundle assetCH = BundleManager.BundleLogic.getAssetBundle(BundleManager.BundleName.character);
         Transform boyObj = Instantiate(assetCH.LoadAsset<GameObject>(DataTable.chPrefabName[boyIdx + 1] + ".prefab").transform);
-        boyObj.transform.parent = CharObj;
+        boyObj.parent = CharObj;
         boyObj.localScale = new Vector3(1f, 1f, 1f);
         boyObj.localPosition = new Vector3(0f, 0f, 0f);
         boyObj.gameObject.SetActive(true);
@@ -311,7 +311,7 @@ public class HisRoomManager : BCScene {
         var rot = star2.localRotation;
         var sca = star2.localScale;
 
-        Transform Par = Instantiate(star2) as Transform;
+        Transform Par = Instantiate(star2);
         Par.parent = ParticlePos;
 
         Par.localPosition = pos;

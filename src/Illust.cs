@@ -22,7 +22,7 @@ public class Illust : MonoBehaviour {
 	public void setIllustPopUp(string resName, EventDelegate.Callback OnTouch){
 		AssetBundle temp = BundleManager.BundleLogic.getAssetBundle (BundleManager.BundleName.illust);
 		NGUITools.DestroyChildren (center.transform);
-		Transform tempIllust = (Transform)Instantiate(temp.LoadAsset<GameObject> (resName + ".prefab").transform);
+		Transform tempIllust = Instantiate(temp.LoadAsset<GameObject> (resName + ".prefab").transform);
 		tempIllust.parent = center.transform;
 		tempIllust.localScale = new Vector3 (1f, 1f, 1f);
 		tempIllust.localPosition = new Vector3 (0f, 0f, 0f);

@@ -92,7 +92,7 @@ public class IllustBtnPopUp : BCLayer
         illustImage = bundle.LoadAsset<Sprite>(imgName + ".png");
         
         GameObject go = bundle.LoadAsset<GameObject>(imgName + ".prefab");
-        Transform temp = (Transform)GameObject.Instantiate(go.transform);
+        Transform temp = GameObject.Instantiate(go.transform);
 
         // The prefab is placed under popup with scale and position reset, so it sits in that
         // panel's layout.

@@ -13,7 +13,7 @@ public class ImageNumber : MonoBehaviour {
 		string numStr = num.ToString();
 		for(int i = 0; i < numStr.Length; i ++)
 		{
-			UISprite s = UnityEngine.Object.Instantiate(number) as UISprite;
+			UISprite s = UnityEngine.Object.Instantiate(number);
 			s.transform.parent = grid.transform;
 			s.transform.localScale = new Vector3(1, 1, 1);
             s.transform.localPosition = new Vector3(0,0,0);

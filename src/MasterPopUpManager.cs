@@ -35,7 +35,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager> {
 	/// The prefab is placed under the current scene's root; it is not queued yet.
 	/// </summary>
 	private T load<T>(string prefabName) where T : BCLayer {
-		GameObject go = Instantiate (Resources.Load<GameObject> (popUpPath + prefabName)) as GameObject;
+		GameObject go = Instantiate (Resources.Load<GameObject> (popUpPath + prefabName));
 		go.transform.parent = BCSceneManager.Instance.CurrentScene ().scene.transform;
 		go.transform.localScale = new Vector3 (1f, 1f, 1f);
 		go.transform.localPosition = new Vector3 (0f, 0f, 0f);
@@ -103,13 +103,13 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager> {
 	#region Item buy
 	public void ItemBuyPopUpOpen(EquipItemManager item, EventDelegate.Callback OnBuy, EventDelegate.Callback OnCancel, float imagePosY) {
 		OkCancelPopUp pop = itemBuyPopUp (item.ItemNameLabel.text, item.ItemID, OnBuy, OnCancel);
-		setItemImage (pop, Instantiate (itemImage (item)) as UIWidget, imagePosY);
+		setItemImage (pop, Instantiate (itemImage (item)), imagePosY);
 		open (pop);
 	}
 
 	public void ItemBuyPopUpOpen(EquipItemManager item, int width, int height, EventDelegate.Callback OnBuy, EventDelegate.Callback OnCancel, float imagePosY) {
 		OkCancelPopUp pop = itemBuyPopUp (item.ItemNameLabel.text, item.ItemID, OnBuy, OnCancel);
-		UIWidget image = Instantiate (itemImage (item)) as UIWidget;
+		UIWidget image = Instantiate (itemImage (item));
 		setItemImage (pop, image, imagePosY);
 		image.SetRect (-width * 0.5f, imagePosY - height * 0.5f, width, height);
 		open (pop);
@@ -191,7 +191,7 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager> {
 
 	private void addLookCharacter(Transform parent, int chIdx) {
 		AssetBundle bundle = BundleManager.BundleLogic.getAssetBundle (BundleManager.BundleName.character);
-		Transform ch = Instantiate (bundle.LoadAsset<GameObject> (DataTable.chPrefabName [chIdx] + ".prefab").transform) as Transform;
+		Transform ch = Instantiate (bundle.LoadAsset<GameObject> (DataTable.chPrefabName [chIdx] + ".prefab").transform);
 		ch.parent = parent;
 		ch.localScale = new Vector3 (1f, 1f, 1f);
 		ch.localPosition = new Vector3 (0f, 0f, 0f);

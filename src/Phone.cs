@@ -21,7 +21,7 @@ public class Phone : MonoBehaviour {
 
 	float lastPosY = 0;
 	void addMyMessage(string message){
-		MentBubble my = (MentBubble)Instantiate (myMessage);
+		MentBubble my = Instantiate (myMessage);
 		my.transform.parent = list;
 		my.transform.localScale = new Vector3 (1f, 1f, 1f);
 		// Each bubble sits 10 units under the bottom of the one above.
@@ -40,7 +40,7 @@ public class Phone : MonoBehaviour {
 	}
 
 	void addSomeoneMessage(string iconName, string name, string message){
-		boyMessage boy = (boyMessage)Instantiate (bMessage);
+		boyMessage boy = Instantiate (bMessage);
 		boy.transform.parent = list;
 		boy.transform.localScale = new Vector3 (1f, 1f, 1f);
 		boy.transform.localPosition = new Vector3 (leftX, lastPosY - 10f, 0f);

@@ -45,7 +45,7 @@ public class RewardLikePopUp : BCLayer {
 		gameObject.SetActive (true);
 
 		for(int i=0; i<ch_Idx.Length; i++) {
-			LikePopItem clone = Instantiate (iconItem) as LikePopItem;
+			LikePopItem clone = Instantiate (iconItem);
 			clone.transform.parent = grid.transform;
 			clone.transform.localScale = new Vector3(1, 1, 1);
 			clone.transform.localPosition = new Vector3(0, 0, 0);

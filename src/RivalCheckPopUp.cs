@@ -32,7 +32,7 @@ public class RivalCheckPopUp : BCLayer {
 
 		// The prefab is loaded from Resources under "PopUp/RivalCheck/" and placed under panel at
 		// unit scale and zero position.
-		Transform result = Instantiate ( Resources.Load<Transform>(resPath+resName) ) as Transform;
+		Transform result = Instantiate ( Resources.Load<Transform>(resPath+resName) );
 		result.parent = panel;
 		result.localScale = new Vector3(1, 1, 1);
 		result.localPosition = new Vector3(0, 0, 0);

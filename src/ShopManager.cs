@@ -404,7 +404,7 @@ public class ShopManager : Singleton<ShopManager>
         {
             ITEMTYPE type = (ITEMTYPE)i;
 
-            string eqId = Singleton<DataTable>.Instance.CharEquipData[c.chIdx, (ITEMTYPE)i];
+            string eqId = Singleton<DataTable>.Instance.CharEquipData[c.chIdx, type];
 
             if (eqId != "0")
             {

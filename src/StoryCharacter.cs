@@ -76,7 +76,7 @@ public class StoryCharacter : MonoBehaviour
             // The asset is deactivated before Instantiate so the copy starts inactive and is only
             // enabled after it has been parented, scaled and positioned.
             prefab.SetActive(false);
-            GameObject go = GameObject.Instantiate(prefab) as GameObject;
+            GameObject go = GameObject.Instantiate(prefab);
 
             #region 캐릭터 위치추가
             character = go.GetComponent<Character>();

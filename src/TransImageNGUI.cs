@@ -35,7 +35,7 @@ public class TransImageNGUI : MonoBehaviour {
 			
 			// With a UIButton present, the button's normal sprite is set instead of the sprite
 			// itself.
-			isButton = (GetComponent<UIButton>() != null) ? true : false;
+			isButton = GetComponent<UIButton>() != null;
 			isInit = true;
 		}
 	}
