@@ -20,9 +20,7 @@ public class AnswerBuyPopUp : BCLayer {
     public void setAnswerBuyPopUp(int chIdx, EventDelegate.Callback onbuy) {
         setCharacter(chIdx);
 
-        var mentstr = TransLanguageManager.Instance.getTranslateText(boyMent[chIdx - 2]);
-
-        ment.text = mentstr;
+        ment.text = TransLanguageManager.Instance.getTranslateText(boyMent[chIdx - 2]);
         itemID = Singleton<ShopManager>.Instance.AnswerItemID[chIdx];
 
         cost = int.Parse(Singleton<ShopManager>.Instance.getShopItemData[itemID].price);

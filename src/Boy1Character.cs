@@ -198,8 +198,7 @@ public class Boy1Character : Character {
 
         if (scarName != string.Empty)
         {
-            Sprite cs = bundle.LoadAsset<Sprite>(scarName + ".png");
-            parts[(int)PART.acc2].sprite2D = cs;
+            parts[(int)PART.acc2].sprite2D = bundle.LoadAsset<Sprite>(scarName + ".png");
             if (parts[(int)PART.acc2].sprite2D != null) parts[(int)PART.acc2].MakePixelPerfect();
         }
         else

@@ -89,8 +89,7 @@ public class BundleManager : MonoBehaviour
     public void RandomMessage()
     {
         int idx = Random.Range(0, ments.Length);
-        string trans = ments[idx];
-        message.text = TransLanguageManager.Instance.getTranslateText(trans);
+        message.text = TransLanguageManager.Instance.getTranslateText(ments[idx]);
     }
 
     public void updateProgress(float p)
@@ -251,8 +250,7 @@ public class BundleManager : MonoBehaviour
         {
             BundleLogic l = new BundleLogic();
             bundleInfo bundle = l.getBundleInfo()[name];
-            AssetBundle assetBundle = AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
-            return assetBundle;
+            return AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
         }
 
         /// <summary>
@@ -263,8 +261,7 @@ public class BundleManager : MonoBehaviour
         {
             BundleLogic l = new BundleLogic();
             bundleInfo bundle = l.getBundleInfo(name);
-            AssetBundle assetBundle = AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
-            return assetBundle;
+            return AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
         }
 
         /// <summary>

@@ -110,8 +110,7 @@ public class DateManager : BCScene
         // The heroine shows the women's outfit image (equipImg_w) and the partner shows the men's
         // one (equipImg_m) from the same couple item.
         coupleItem = Singleton<ShopManager>.Instance.getShopItemData[Singleton<ShopManager>.Instance.CoupleSetInfo[page].ID];
-        string coupleFix = coupleItem.equipImg_w;
-        Heroine.setPartByItem(ShopManager.ITEMTYPE.couple, coupleFix);
+        Heroine.setPartByItem(ShopManager.ITEMTYPE.couple, coupleItem.equipImg_w);
         Heroine.setDefaultPart(ShopManager.ITEMTYPE.face);
 
         // Clears the previous partner before a new one is spawned, so switching tabs never stacks
@@ -132,8 +131,7 @@ public class DateManager : BCScene
         boy.isEquipableCharacter = false;
         ch2.gameObject.SetActive(true);
 
-        string coupleFix2 = coupleItem.equipImg_m;
-        boy.setPartByItem(ShopManager.ITEMTYPE.couple, coupleFix2);
+        boy.setPartByItem(ShopManager.ITEMTYPE.couple, coupleItem.equipImg_m);
 
         // Three states: not bought shows the price and Sale; bought but not worn is dimmed with
         // UnEquipped; worn is shown undimmed with Equip.

@@ -15,10 +15,7 @@ public class DatePopUp : SpinOffPopUp
         setSpinOffPopUp(boyIdx, OnOk, OnClose);
 
         // boyIdx must be between 0 and 4, because ments holds only five keys.
-        string mes = TransLanguageManager.Instance.getTranslateText(ments[boyIdx]);
-
-
-        mentLabel.text = mes;
+        mentLabel.text = TransLanguageManager.Instance.getTranslateText(ments[boyIdx]);
     }
 
 

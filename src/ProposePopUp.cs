@@ -15,9 +15,7 @@ public class ProposePopUp : OkPopUpManager {
 
 		messagePopUp(TransLanguageManager.Instance.getTranslateText( "BOY_GIFT_DESC" ), okDel);
 
-		string message =  string.Format( TransLanguageManager.Instance.getTranslateText("BOY_PRESENT"), TransLanguageManager.Instance.getTranslateText( TranslateKey.BoyFriendlyNamesKey[boyIdx] ) );
-
-		itemLabel.text = message;
+		itemLabel.text = string.Format( TransLanguageManager.Instance.getTranslateText("BOY_PRESENT"), TransLanguageManager.Instance.getTranslateText( TranslateKey.BoyFriendlyNamesKey[boyIdx] ) );
 		itemImage.spriteName = images[boyIdx];
 		itemImage.MakePixelPerfect();
 	}

@@ -88,9 +88,7 @@ public class ShopManager : Singleton<ShopManager>
         public string[] getIdArray()
         {
             // Unset IDs stay null, and ContainsItem receives them as they are.
-            string[] array = new string[5] { ID1, ID2, ID3, ID4, ID5 };
-
-            return array;
+            return new string[5] { ID1, ID2, ID3, ID4, ID5 };
         }
     }
 

@@ -57,9 +57,9 @@ namespace SaveDataType
 				}
 			}
 			
-			string tmpList = trueList = sb.ToString();
+			trueList = sb.ToString();
 			
-			MD5Prefs.mSetString(_key,tmpList);
+			MD5Prefs.mSetString(_key,trueList);
 		}
 		
 		public void load(){
@@ -177,7 +177,6 @@ namespace SaveDataType
 		private void saveList(){
 			
 			StringBuilder sb = new StringBuilder();
-			string tmpList = string.Empty;
 			
 			for(int i = 0; i < _data.Count; i ++){
 				
@@ -188,9 +187,7 @@ namespace SaveDataType
 				
 			}
 			
-			tmpList = sb.ToString();
-			
-			MD5Prefs.mSetString(_key,tmpList);
+			MD5Prefs.mSetString(_key,sb.ToString());
 		}
 	}
 	
