@@ -77,7 +77,7 @@ public class CouponID : Singleton<CouponID>
                     // counts as success but nothing is saved.
                     if (becomeid == null || becomeid == string.Empty)
                     {
-                        PlayerPrefs.SetString("BecomeUserID", id);
+                        PlayerPrefs.SetString(BecomeUserIDKey, id);
                         PlayerPrefs.Save();
                     }
                     if (SuccessCallback != null)

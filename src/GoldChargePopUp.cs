@@ -79,9 +79,7 @@ public class GoldChargePopUp : GoldEventPopUp {
         }
 
 
-        // The same 60 gold figure is also hard-coded in the base class, so both must change
-        // together.
-        vReward.text = string.Format(defaultText, 60);
+        vReward.text = string.Format(defaultText, GoldManager.vRewardGold);
         idLabel.text = "Game ID : " + Singleton<CouponID>.Instance.UserID;
 
         if (blockPanel != null)
@@ -155,11 +153,11 @@ public class GoldChargePopUp : GoldEventPopUp {
     void VideoCountUpdate()
     {
         //리워드 콜백에연동
-        videoBtn.enabled = Singleton<DataTable>.Instance.VideoCount < 5;
+        videoBtn.enabled = Singleton<DataTable>.Instance.VideoCount < GoldManager.vLimit;
         // Toggling the object off and on refreshes the button's state with its collider.
         videoBtn.gameObject.SetActive(false);
         videoBtn.gameObject.SetActive(true);
-        vCountLabel.text = string.Format("[{0}/{1}]", Singleton<DataTable>.Instance.VideoCount, 5);
+        vCountLabel.text = string.Format("[{0}/{1}]", Singleton<DataTable>.Instance.VideoCount, GoldManager.vLimit);
 
     }
 

@@ -72,7 +72,7 @@ public class ShopManager : Singleton<ShopManager>
     /// One list per character index 0..5; index 0 is the heroine path in EquipItem, 1..5 the other
     /// characters.
     /// </summary>
-    public List<Character>[] mainCharacters = new List<Character>[6];
+    public List<Character>[] mainCharacters = new List<Character>[DataTable.EquipCharacterCount];
 
     public class HeroineSet
     {
@@ -436,7 +436,7 @@ public class ShopManager : Singleton<ShopManager>
     {
         // Set and item metadata come from the language-specific path; couple and special lists use
         // the shared Shop path.
-        NormalSetInfo = XmlParser.Read<HeroineSet>(TransLanguageManager.dataPath + "Shop/HeroineShopSetItem");
+        NormalSetInfo = XmlParser.Read<HeroineSet>(TransLanguageManager.dataPath + ShopXml + "HeroineShopSetItem");
         CoupleSetInfo = XmlParser.Read<CoupleSetItem>(ShopXml + "HeroineShopCoupleItem");
         SpecialSetInfo = XmlParser.Read<SpecialSetItem>(ShopXml + "HeroineShopSpecialItem");
 
@@ -474,7 +474,7 @@ public class ShopManager : Singleton<ShopManager>
     {
         NormalSetInfo.Clear();
 
-        NormalSetInfo = XmlParser.Read<HeroineSet>(TransLanguageManager.dataPath + "Shop/HeroineShopSetItem");
+        NormalSetInfo = XmlParser.Read<HeroineSet>(TransLanguageManager.dataPath + ShopXml + "HeroineShopSetItem");
 
         ShopItemData.Clear();
 
