@@ -129,16 +129,16 @@ public class DialogueManager : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Backed by the static ln, so subscribers outlive this instance; ln is cleared when the story
-	/// ends and again in OnDisable.
+	/// Backed by the static onEndDialogue, so subscribers outlive this instance; onEndDialogue is
+	/// cleared when the story ends and again in OnDisable.
 	/// </summary>
 	public static event EventDelegate.Callback OnEndDialogue
 	{
 		add{
-			ln += value;
+			onEndDialogue += value;
 		}
 		remove{
-			ln -= value;
+			onEndDialogue -= value;
 		}
 	}
 
@@ -269,12 +269,12 @@ public class DialogueManager : MonoBehaviour {
 			Dictionary<int, string> costChoiceID = Singleton<ShopManager>.Instance.costChoiceID;
 			// Dir_Detail is a key into costChoiceID; an item already bought costs 0 and skips the
 			// purchase prompt.
-			int temp = int.Parse (dirDetail);//idx
-			if(Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(costChoiceID [temp])){
+			int costChoiceKey = int.Parse (dirDetail);//idx
+			if(Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(costChoiceID [costChoiceKey])){
 				dateCost = 0;
 			}else{
-				dateCost = int.Parse(Singleton<ShopManager>.Instance.getShopItemData[costChoiceID[temp]].price);
-				dateItemID = costChoiceID[temp];
+				dateCost = int.Parse(Singleton<ShopManager>.Instance.getShopItemData[costChoiceID[costChoiceKey]].price);
+				dateItemID = costChoiceID[costChoiceKey];
 			}
 				
 			obj.choice.setChoice2(Dialogue[dIdx].Ment1, Dialogue[dIdx].Ment2, dateCost);
@@ -306,13 +306,13 @@ public class DialogueManager : MonoBehaviour {
 			obj.DialoguePanel.GetComponent<Animator>().PlayInFixedTime("ClassDoorOpen");
 			// The character is hidden for 0.1 seconds so the door animation starts before it
 			// reappears.
-			delayExcute(()=> obj.Character.gameObject.SetActive(true), 0.1f);
+			delayExecute(()=> obj.Character.gameObject.SetActive(true), 0.1f);
 			break;
 		case DIRECT.elevator:
 			if(dirDetail == "open") {
 				obj.Character.gameObject.SetActive(false);
 				obj.DialoguePanel.GetComponent<Animator>().PlayInFixedTime("ElevatorOpen");
-				delayExcute(()=> obj.Character.gameObject.SetActive(true), 0.1f);
+				delayExecute(()=> obj.Character.gameObject.SetActive(true), 0.1f);
 			}
 			else if(dirDetail == "close")
 				obj.DialoguePanel.GetComponent<Animator>().PlayInFixedTime("ElevatorClose");
@@ -425,12 +425,12 @@ public class DialogueManager : MonoBehaviour {
 	
 	void OnDisable(){
 		baseManager.fadeDuration = 0.5f;
-		if (ln != null)
-			ln = null;
+		if (onEndDialogue != null)
+			onEndDialogue = null;
 		ignorePopUpCheck = false;
 	}
     public void resetDIdx() { dIdx = -1; }
-    public void ClearOnEndDialogue() { if (ln != null) ln = null; }
+    public void ClearOnEndDialogue() { if (onEndDialogue != null) onEndDialogue = null; }
 	bool dialogueLock = false;
     public void loadStory(string xmlPath)
     {
@@ -461,9 +461,9 @@ public class DialogueManager : MonoBehaviour {
 				Singleton<DataTable>.Instance.RestoreList.remove (restoreInfo);
 				restoreInfo = null;
 			}
-			if(ln != null) {
-				ln();
-				ln = null;
+			if(onEndDialogue != null) {
+				onEndDialogue();
+				onEndDialogue = null;
 			}
 			if(!ignorePopUpCheck)
 				StoryScene.popUpCheck();
@@ -561,8 +561,8 @@ public class DialogueManager : MonoBehaviour {
 		ment_d [2] = Dialogue [dIdx].Ment_Detail_3;
 		
 		// The Ch_Id of the next row minus 2 gives the affection slot, so Ch_Id 2 maps to slot 0.
-		int temp = Dialogue [dIdx+1].Ch_Id - 2;
-		Singleton<DataTable>.Instance.LikePoint.addPoint (temp, int.Parse (ment_d [idx]));
+		int boyIdx = Dialogue [dIdx+1].Ch_Id - 2;
+		Singleton<DataTable>.Instance.LikePoint.addPoint (boyIdx, int.Parse (ment_d [idx]));
 		// Saved before the reply is shown so a resumed scene replays the same pick.
 		setRestoreStory(idx);
 		UserChoice (idx);
@@ -630,7 +630,7 @@ public class DialogueManager : MonoBehaviour {
 			RecordManager.RecordData rData = new RecordManager.RecordData ();
 			// Album unlock and minicut pop-up wait until the date stories queued here have
 			// finished.
-			ln += delegate {
+			onEndDialogue += delegate {
 				Singleton<DataTable>.Instance.AlbumUnLock [targetIdx, 0] = true;
 				Singleton<MasterPopUpManager>.Instance.DateMinicutBtnPopUpOpen (rData.Dt_MinicutList [targetIdx]);
 			};
@@ -667,8 +667,8 @@ public class DialogueManager : MonoBehaviour {
 			restoreInfo = new RestoreChoice (nowStoryXmlPath, choice, dIdx, nowBgm, nowBgImg));
 	}
 
-    static EventDelegate.Callback ln;
-	private void delayExcute(EventDelegate.Callback del, float time){
+    static EventDelegate.Callback onEndDialogue;
+	private void delayExecute(EventDelegate.Callback del, float time){
 		StartCoroutine(delayRoutine(del, time));
 	}
 	private IEnumerator delayRoutine(EventDelegate.Callback del, float time){
