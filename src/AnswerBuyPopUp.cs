@@ -31,10 +31,10 @@ public class AnswerBuyPopUp : BCLayer {
     }
 
     private void setCharacter(int chIdx) {
-        var characteBundle = BundleManager.BundleLogic.getAssetBundle(BundleManager.BundleName.character);
+        var characterBundle = BundleManager.BundleLogic.getAssetBundle(BundleManager.BundleName.character);
 
         for (var i = 0; i < character.Length; i++) {
-            character[i].sprite2D = characteBundle.LoadAsset<Sprite>("b_p16_" + (chIdx - 1) + ".png");
+            character[i].sprite2D = characterBundle.LoadAsset<Sprite>("b_p16_" + (chIdx - 1) + ".png");
             character[i].MakePixelPerfect();
         }
 

@@ -34,7 +34,7 @@ public class GoldChargePopUp : GoldEventPopUp {
         base.OnEnable();
 
         GoldManager.videoUIChange += VideoCountUpdate;
-        BecomeVideoAds.VideoAdsCancel += VidoeCancel;
+        BecomeVideoAds.VideoAdsCancel += VideoCancel;
 
         Singleton<PaymentWallManager>.Instance.OnPurchaseActivityOpen += OnPurchaseActivityOpen;
     }
@@ -44,7 +44,7 @@ public class GoldChargePopUp : GoldEventPopUp {
 
 
         GoldManager.videoUIChange -= VideoCountUpdate;
-        BecomeVideoAds.VideoAdsCancel -= VidoeCancel;
+        BecomeVideoAds.VideoAdsCancel -= VideoCancel;
         //콜백 구독 취소
         Singleton<PaymentWallManager>.Instance.OnPurchaseActivityOpen -= OnPurchaseActivityOpen;
     }
@@ -161,7 +161,7 @@ public class GoldChargePopUp : GoldEventPopUp {
 
     }
 
-    void VidoeCancel()
+    void VideoCancel()
     {
         VideoCountUpdate();
     }

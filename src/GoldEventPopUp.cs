@@ -80,10 +80,10 @@ public class GoldEventPopUp : BCLayer {
         isSomeEvent = true;
         AudioController.Play("e_button");
 
-        shareTiwt();
+        shareTwitter();
     }
 
-    void shareTiwt()
+    void shareTwitter()
     {
         Sprite tlSprite = TLImage.getSprite();
         TwitterSendImage(string.Format(TransLanguageManager.Instance.getTranslateText("SHARE-MENT_3"), Shared_URL), tlSprite);
@@ -205,7 +205,7 @@ public class GoldEventPopUp : BCLayer {
             IsTwitterAuntifivated = true;
             
             // After the first authentication the share is retried, and this time it posts.
-            shareTiwt();
+            shareTwitter();
         }
     }
 

@@ -54,7 +54,7 @@ public class HisRoomManager : BCScene {
                 case 0:
                     if (DataTable.Instance.IsHasEnding) return true;
 
-                    var nomalEpilogueList = new Dictionary<int, int> {
+                    var normalEpilogueList = new Dictionary<int, int> {
                         { 0, 7 },
                         { 1, 10 },
                         { 2, 5 },
@@ -64,7 +64,7 @@ public class HisRoomManager : BCScene {
 
                     // Strictly greater: character 0 needs episode 8 or more, since the threshold
                     // is 7.
-                    int requireEpisode = nomalEpilogueList[BoyIdx];
+                    int requireEpisode = normalEpilogueList[BoyIdx];
 
                     if (DataTable.Instance.Episode > requireEpisode)
                         return true;

@@ -33,9 +33,9 @@ public class Phone : MonoBehaviour {
 		// lower, the list moves up by the gap and viewBottom returns to this transform.
 		viewBottom.parent = list;
 		if (lastPosY < viewBottom.localPosition.y) {
-			float moveScroollSize = viewBottom.localPosition.y - lastPosY;
+			float moveScrollSize = viewBottom.localPosition.y - lastPosY;
 			viewBottom.parent = this.transform;
-			list.localPosition += new Vector3(0f, moveScroollSize, 0f);
+			list.localPosition += new Vector3(0f, moveScrollSize, 0f);
 		}
 	}
 
@@ -49,9 +49,9 @@ public class Phone : MonoBehaviour {
 
 		viewBottom.parent = list;
 		if (lastPosY < viewBottom.localPosition.y) {
-			float moveScroollSize = viewBottom.localPosition.y - lastPosY;
+			float moveScrollSize = viewBottom.localPosition.y - lastPosY;
 			viewBottom.parent = this.transform;
-			list.localPosition += new Vector3(0f, moveScroollSize, 0f);
+			list.localPosition += new Vector3(0f, moveScrollSize, 0f);
 		}
 	}
 	

@@ -25,7 +25,7 @@ public class RewardLikePopUp : BCLayer {
 		OnEnd = OnClose;
 	}
 
-	IEnumerator delayExcute(EventDelegate.Callback del, float time) {
+	IEnumerator delayExecute(EventDelegate.Callback del, float time) {
 		yield return new WaitForSeconds (time);
 		del ();
 	}
@@ -55,7 +55,7 @@ public class RewardLikePopUp : BCLayer {
 			int value = like[i];
 			// Items appear 0.25 s apart. For example, three items show at 0, 0.25 and 0.5 s, and
 			// each one overwrites the message.
-			StartCoroutine (delayExcute (delegate {
+			StartCoroutine (delayExecute (delegate {
 				clone.gameObject.SetActive (true);
 				message.text = string.Format(TransLanguageManager.Instance.getTranslateText("LIKE-VALUE_UP"), value);
 			}, i*0.25f));
@@ -64,7 +64,7 @@ public class RewardLikePopUp : BCLayer {
 		grid.Reposition ();
 
 		// Touch is enabled 1 s after the last item: three items give 0.5 + 1 = 1.5 s.
-		StartCoroutine (delayExcute (delegate {
+		StartCoroutine (delayExecute (delegate {
 			touchObj.SetActive(true);
 		}, (ch_Idx.Length-1)*0.25f+1f));
 

@@ -132,7 +132,7 @@ public class SNSImageShare : MonoBehaviour {
 		isdelay = false;
 	}
 
-	IEnumerator delatExcute(float time, EventDelegate.Callback del) {
+	IEnumerator delayExecute(float time, EventDelegate.Callback del) {
 		yield return new WaitForSeconds (time);
 		del ();
 	}

@@ -103,9 +103,9 @@ namespace SaveDataType
 			MD5Prefs.mDeleteKey(_key);	
 		}
 
-		public int getLength(int demension)
+		public int getLength(int dimension)
 		{
-			return _data.GetLength(demension);
+			return _data.GetLength(dimension);
 		}
 	}
 
