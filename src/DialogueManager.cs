@@ -269,12 +269,12 @@ public class DialogueManager : MonoBehaviour {
 			Dictionary<int, string> costChoiceID = Singleton<ShopManager>.Instance.costChoiceID;
 			// Dir_Detail is a key into costChoiceID; an item already bought costs 0 and skips the
 			// purchase prompt.
-			int costChoiceKey = int.Parse (dirDetail);//idx
-			if(Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(costChoiceID [costChoiceKey])){
+			int temp = int.Parse (dirDetail);//idx
+			if(Singleton<DataTable>.Instance.ItemBuyList.ContainsItem(costChoiceID [temp])){
 				dateCost = 0;
 			}else{
-				dateCost = int.Parse(Singleton<ShopManager>.Instance.getShopItemData[costChoiceID[costChoiceKey]].price);
-				dateItemID = costChoiceID[costChoiceKey];
+				dateCost = int.Parse(Singleton<ShopManager>.Instance.getShopItemData[costChoiceID[temp]].price);
+				dateItemID = costChoiceID[temp];
 			}
 				
 			obj.choice.setChoice2(Dialogue[dIdx].Ment1, Dialogue[dIdx].Ment2, dateCost);
