@@ -230,16 +230,16 @@ public class Boy4Character : Character
         {
             if (NmPoseTemp[i] != null && SpPoseTable.ContainsKey(NmPoseTemp[i].name))
             {
-                string indexName = SpPoseTable[NmPoseTemp[i].name];
+                string spImgName = SpPoseTable[NmPoseTemp[i].name];
                 for (int n = 0; n < parts.Length; n++)
                 {
-                    string persent = ((PART)n).ToString();
+                    string partName = ((PART)n).ToString();
 
                     // An image name that contains "face" goes to the face slot, and one that
                     // contains "set" goes to the set slot.
-                    if (indexName.Contains(persent))
+                    if (spImgName.Contains(partName))
                     {
-                        parts[n].sprite2D = bundle.LoadAsset<Sprite>(indexName + ".png");
+                        parts[n].sprite2D = bundle.LoadAsset<Sprite>(spImgName + ".png");
                         parts[n].MakePixelPerfect();
                     }
                 }

@@ -276,14 +276,14 @@ public class DateManager : BCScene
                 // is set when the dialogue ends.
                 DialogueManager.OnEndDialogue += delegate
                 {
-                    // Heroine index page + 2 is given to the reward popup, while addPoint uses
+                    // Character index page + 2 is given to the reward popup, while addPoint uses
                     // page for the same partner.
-                    int[] girlIdxs = { page + 2 };
+                    int[] chIdxs = { page + 2 };
                     int[] points = { NormalDate[page].likePoint };
                     Singleton<DataTable>.Instance.LikePoint.addPoint(page, points[0]);
                     Singleton<DataTable>.Instance.IsDateLikeCheck[0, page] = true;
 
-                    Singleton<MasterPopUpManager>.Instance.RewardLikePopUpOpen(girlIdxs, points);
+                    Singleton<MasterPopUpManager>.Instance.RewardLikePopUpOpen(chIdxs, points);
                 };
             }
             Dictionary<string, object> dic = new Dictionary<string, object>();
@@ -316,12 +316,12 @@ public class DateManager : BCScene
                 {
                     DialogueManager.OnEndDialogue += delegate
                     {
-                        int[] girlIdxs = { page + 2 };
+                        int[] chIdxs = { page + 2 };
                         int[] points = { SpecialDate[page].likePoint };
                         Singleton<DataTable>.Instance.LikePoint.addPoint(page, points[0]);
                         Singleton<DataTable>.Instance.IsDateLikeCheck[1, page] = true;
 
-                        Singleton<MasterPopUpManager>.Instance.RewardLikePopUpOpen(girlIdxs, points);
+                        Singleton<MasterPopUpManager>.Instance.RewardLikePopUpOpen(chIdxs, points);
                     };
                 }
                 // Unlike the reward, this handler is added on every play, so the album slot and
@@ -359,14 +359,14 @@ public class DateManager : BCScene
         Transform originParticle = Resources.Load<Transform>("Particle/heart");
 
         Vector3 originPos = originParticle.localPosition;
-        Quaternion originQuarter = originParticle.localRotation;
+        Quaternion originRot = originParticle.localRotation;
         Vector3 originScale = originParticle.localScale;
 
         Transform particle = Instantiate(originParticle);
         particle.parent = ParticlePos;
 
         particle.localPosition = originPos;
-        particle.localRotation = originQuarter;
+        particle.localRotation = originRot;
         particle.localScale = originScale;
 
         AudioController.Play("e_lookchange");

@@ -66,11 +66,11 @@ public class EndingLogicManager
         string title = TransLanguageManager.Instance.getTranslateText("ENDING_HAPPY-END");
         // The title is localized with EndingSelect, not idx, so EndingSelect has to be set before
         // this runs.
-        string trName = TransLanguageManager.Instance.getTranslateText(TranslateKey.BoyFriendlyNamesKey[Singleton<DataTable>.Instance.EndingSelect]);
-        string delimiterTitle = string.Format(title, trName);
+        string boyName = TransLanguageManager.Instance.getTranslateText(TranslateKey.BoyFriendlyNamesKey[Singleton<DataTable>.Instance.EndingSelect]);
+        string boyTitle = string.Format(title, boyName);
 
         Dictionary<string, object> dic = new Dictionary<string, object>();
-        dic.Add("title", delimiterTitle);
+        dic.Add("title", boyTitle);
 
         // Replaying from the album only shows the illustration; it gives no rewards and does not
         // reset progress.

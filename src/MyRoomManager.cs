@@ -98,7 +98,7 @@ public class MyRoomManager : BCScene{
                         // This captures the episode just played, before the increment, so the
                         // analytics key names it. For example, finishing episode 7 sends
                         // "PLAY_EP7" while Episode becomes 8.
-                        int nextEpisode = Singleton<DataTable>.Instance.Episode;
+                        int playedEpisode = Singleton<DataTable>.Instance.Episode;
 
                         OnStart += reviewCheck;
                         OnStart += packageCheck;
@@ -114,7 +114,7 @@ public class MyRoomManager : BCScene{
 
                         //분석 API/////////////////////////////////////////
                         AnalyzeTable analyzeTable = new AnalyzeTable();
-                        AnalyzeTable.AnalyzeItem analyzeData = analyzeTable.getItem("PLAY_EP" + nextEpisode);
+                        AnalyzeTable.AnalyzeItem analyzeData = analyzeTable.getItem("PLAY_EP" + playedEpisode);
                         if (analyzeData != null)
                         {
                             BecomeOfferwallAds.Instance.SendFirstTimeExperience(analyzeData.ItemName);
@@ -316,10 +316,10 @@ public class MyRoomManager : BCScene{
 
             if (Singleton<DataTable>.Instance.Competition < idx + 1)
             {
-                string episode = "competition_" + (idx + 1);
-                DataTable.StoryXmlPath = TransLanguageManager.dataPath + "StoryScene/xml/Competition/" + episode;
+                string storyName = "competition_" + (idx + 1);
+                DataTable.StoryXmlPath = TransLanguageManager.dataPath + "StoryScene/xml/Competition/" + storyName;
                 StoryCoverManager.StoryCoverData coverData
-                    = new StoryCoverManager.StoryCoverData(StoryCoverManager.CoverType.Competition, episode, null);
+                    = new StoryCoverManager.StoryCoverData(StoryCoverManager.CoverType.Competition, storyName, null);
 
                 coverData.OnCoverTouch = delegate()
                 {
@@ -550,14 +550,14 @@ public class MyRoomManager : BCScene{
             paths[0] = endingLogicManager.CommonEndingPath + "ending_choice_before";
             paths[4] = endingLogicManager.CommonEndingPath + "normalending_choice";
 
-            int[] lookChangeTalk = Singleton<DataTable>.Instance.LikePoint.getCompltIdxs();
+            int[] completeIdxs = Singleton<DataTable>.Instance.LikePoint.getCompltIdxs();
       
             // Each index from getCompltIdxs must appear in endingNum. An index that isn't there
             // gives IndexOf -1 and an out-of-range write.
-            for (int i = 0; i < lookChangeTalk.Length; i++)
+            for (int i = 0; i < completeIdxs.Length; i++)
             {
-                int idx = endingNum.IndexOf(lookChangeTalk[i]);
-                paths[idx] = endingLogicManager.CommonEndingPath + endingLogicManager.EndingIntroXml[lookChangeTalk[i]];
+                int idx = endingNum.IndexOf(completeIdxs[i]);
+                paths[idx] = endingLogicManager.CommonEndingPath + endingLogicManager.EndingIntroXml[completeIdxs[i]];
             }
 
             // Slot 0 becomes the first story, set through StoryXmlPath. The remaining non-empty
