@@ -216,10 +216,10 @@ public class Boy1Character : Character {
             if (bundle == null) bundle = BundleManager.BundleLogic.getAssetBundle(BundleManager.BundleName.character);
 
             TextAsset SpPoseMap = bundle.LoadAsset<TextAsset>("SpecialPoseMap1.xml");
-            List<SpPoseImgTable> temp = XmlParser.Read<SpPoseImgTable>(SpPoseMap.text, false, false, true);
-            for (int i=0;i < temp.Count; i++)
+            List<SpPoseImgTable> spPosList = XmlParser.Read<SpPoseImgTable>(SpPoseMap.text, false, false, true);
+            for (int i=0;i < spPosList.Count; i++)
             {
-                SpPoseTable.Add(temp[i].NmPose, temp[i].SpPose);
+                SpPoseTable.Add(spPosList[i].NmPose, spPosList[i].SpPose);
             }
 
             parts[(int)PART.acc2].sprite2D = null;

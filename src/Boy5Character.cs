@@ -252,13 +252,13 @@ public class Boy5Character : Character {
 			TextAsset textXML = bundle.LoadAsset<TextAsset>("SpecialPoseMap5.xml");
 			
 			
-			List<SpPoseImgTable> info;
-			info = XmlParser.Read<SpPoseImgTable>(textXML.text,false, false, true);
+			List<SpPoseImgTable> spPosList;
+			spPosList = XmlParser.Read<SpPoseImgTable>(textXML.text,false, false, true);
 		
 			
-			for (int i = 0; i < info.Count; i++)
+			for (int i = 0; i < spPosList.Count; i++)
 			{
-				SpPoseTable.Add (info[i].NmPose, info[i].SpPose);
+				SpPoseTable.Add (spPosList[i].NmPose, spPosList[i].SpPose);
 			}
 		
 		}	

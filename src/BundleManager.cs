@@ -248,9 +248,9 @@ public class BundleManager : MonoBehaviour
         /// </summary>
         public static AssetBundle getAssetBundle(BundleName name)
         {
-            BundleLogic l = new BundleLogic();
-            bundleInfo bundle = l.getBundleInfo()[name];
-            return AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
+            BundleLogic logic = new BundleLogic();
+            bundleInfo bundle = logic.getBundleInfo()[name];
+            return AssetBundleManager.getAssetBundle(logic.CommonUrl + bundle.bundleName, bundle.version);
         }
 
         /// <summary>
@@ -259,9 +259,9 @@ public class BundleManager : MonoBehaviour
         /// </summary>
         public static AssetBundle getAssetBundle(string name)
         {
-            BundleLogic l = new BundleLogic();
-            bundleInfo bundle = l.getBundleInfo(name);
-            return AssetBundleManager.getAssetBundle(l.CommonUrl + bundle.bundleName, bundle.version);
+            BundleLogic logic = new BundleLogic();
+            bundleInfo bundle = logic.getBundleInfo(name);
+            return AssetBundleManager.getAssetBundle(logic.CommonUrl + bundle.bundleName, bundle.version);
         }
 
         /// <summary>

@@ -92,11 +92,11 @@ public class CouponPopUp : BCLayer
     /// <param name="reward"></param>
     private void getReward(CouponServerData.Reward reward)
     {
-        int main = reward.compIdx;
+        int compIdx = reward.compIdx;
         string itemID = string.Empty;
         int goldCount = 0;
         string paymentKey = string.Empty;
-        switch (main)
+        switch (compIdx)
         {
             case 0:
                 itemID = "101002";

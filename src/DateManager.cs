@@ -72,10 +72,10 @@ public class DateManager : BCScene
 
         // The selected tab's tween is reversed by swapping from and to, so turning the toggle on
         // plays the opposite motion to the other tabs.
-        TweenPosition temp = toggles[page].GetComponent<TweenPosition>();
-        Vector3 dummy = temp.from;
-        temp.from = temp.to;
-        temp.to = dummy;
+        TweenPosition tween = toggles[page].GetComponent<TweenPosition>();
+        Vector3 dummy = tween.from;
+        tween.from = tween.to;
+        tween.to = dummy;
 
         // Turning the toggle on fires onToggleChange, which calls setPage; the first page setup
         // depends on this.
@@ -122,8 +122,8 @@ public class DateManager : BCScene
 
         // chPrefabName is offset by one from page, so page 0 loads entry 1; the same +1 is used
         // for NowCoupleBoy.
-        Transform m = bundle.LoadAsset< GameObject >(DataTable.chPrefabName[page + 1] + ".prefab" ).GetComponent<Character>().transform;
-        Transform ch2 = Instantiate(m);
+        Transform boyPrefab = bundle.LoadAsset< GameObject >(DataTable.chPrefabName[page + 1] + ".prefab" ).GetComponent<Character>().transform;
+        Transform ch2 = Instantiate(boyPrefab);
         ch2.parent = right;
         ch2.localScale = new Vector3(1f, 1f, 1f);
         ch2.localPosition = new Vector3(0f, 0f, 0f);    
@@ -329,8 +329,8 @@ public class DateManager : BCScene
                 DialogueManager.OnEndDialogue += delegate
                 {
                     Singleton<DataTable>.Instance.AlbumUnLock[page, 1] = true;
-                    RecordManager.RecordData tempD = new RecordManager.RecordData();
-                    Singleton<MasterPopUpManager>.Instance.IllustBtnPopUpOpen(tempD.SpDt_IllustList[page]);
+                    RecordManager.RecordData recordData = new RecordManager.RecordData();
+                    Singleton<MasterPopUpManager>.Instance.IllustBtnPopUpOpen(recordData.SpDt_IllustList[page]);
                 };
 
                 Dictionary<string, object> dic = new Dictionary<string, object>();

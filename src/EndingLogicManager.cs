@@ -139,12 +139,12 @@ public class EndingLogicManager
         Singleton<DataTable>.Instance.IsDateLikeCheck.delete();
         Singleton<DataTable>.Instance.IsHasEnding = true;
 
-        AnalyzeTable tempAnalyzeTable = new AnalyzeTable();
-        AnalyzeTable.AnalyzeItem temp = tempAnalyzeTable.getItem("PLAY_END");
+        AnalyzeTable analyzeTable = new AnalyzeTable();
+        AnalyzeTable.AnalyzeItem analyzeData = analyzeTable.getItem("PLAY_END");
         // The event is reported only when the analysis table has a PLAY_END entry.
-        if (temp != null)
+        if (analyzeData != null)
         {
-            BecomeOfferwallAds.Instance.SendFirstTimeExperience(temp.ItemName);
+            BecomeOfferwallAds.Instance.SendFirstTimeExperience(analyzeData.ItemName);
         }
     }
 }

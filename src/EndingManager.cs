@@ -30,11 +30,11 @@ public class EndingManager : BCScene
             // Each button passes itself to EndingBtnClick, which finds the ending number from its
             // list position, so endingBtns must follow the order of alertMessage and the ending
             // arrays.
-            EventDelegate temp = new EventDelegate(this, "EndingBtnClick");
-            temp.parameters[0] = new EventDelegate.Parameter();
-            temp.parameters[0].obj = endingBtns[i];
-            temp.parameters[0].expectedType = typeof(UIButton);
-            endingBtns[i].onClick.Add(temp);
+            EventDelegate clickDelegate = new EventDelegate(this, "EndingBtnClick");
+            clickDelegate.parameters[0] = new EventDelegate.Parameter();
+            clickDelegate.parameters[0].obj = endingBtns[i];
+            clickDelegate.parameters[0].expectedType = typeof(UIButton);
+            endingBtns[i].onClick.Add(clickDelegate);
         }
     }
 

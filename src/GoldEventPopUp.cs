@@ -266,11 +266,11 @@ public class GoldEventPopUp : BCLayer {
         }
         else
         {
-            Texture2D temp = Image.texture;
-            temp.Apply();
+            Texture2D texture = Image.texture;
+            texture.Apply();
 
             //from image
-            SPTwitter.Instance.Post(message, temp);
+            SPTwitter.Instance.Post(message, texture);
         }
     }
 

@@ -151,20 +151,20 @@ public class HisRoomManager : BCScene {
     /// Static so callers can register before the scene exists; handlers run once in Start and are
     /// then cleared.
     /// </summary>
-    private static EventDelegate.Callback lf;
+    private static EventDelegate.Callback onStart;
     public static event EventDelegate.Callback OnStart {
         add {
-            lf += value;
+            onStart += value;
         }
         remove {
-            lf -= value;
+            onStart -= value;
         }
     }
 
     void Start() {
-        if (lf != null) {
-            lf();
-            lf = null;
+        if (onStart != null) {
+            onStart();
+            onStart = null;
         }
 
         setHisRoom(logic.BoyIdx);
@@ -309,14 +309,14 @@ public class HisRoomManager : BCScene {
         // ParticlePos.
         var pos = star2.localPosition;
         var rot = star2.localRotation;
-        var sca = star2.localScale;
+        var scale = star2.localScale;
 
-        Transform Par = Instantiate(star2);
-        Par.parent = ParticlePos;
+        Transform particle = Instantiate(star2);
+        particle.parent = ParticlePos;
 
-        Par.localPosition = pos;
-        Par.localRotation = rot;
-        Par.localScale = sca;
+        particle.localPosition = pos;
+        particle.localRotation = rot;
+        particle.localScale = scale;
 
         AudioController.Play("e_lookchange");
     }
@@ -335,8 +335,8 @@ public class HisRoomManager : BCScene {
                 locks[i].SetActive(false);
 
                 string format = TransLanguageManager.Instance.getTranslateText("BOY-ROOM_ALERT_1");
-                string Text = string.Format(format, i + 1);
-                MasterPopUpManager.Instance.NoticePopUpOpen(Text);
+                string message = string.Format(format, i + 1);
+                MasterPopUpManager.Instance.NoticePopUpOpen(message);
             } else {
                 locks[i].SetActive(true);
             }
@@ -344,8 +344,8 @@ public class HisRoomManager : BCScene {
 
         // Shown on every check while neither item is owned.
         if (!logic.SpinOffItemCheck(0) && !logic.SpinOffItemCheck(1)) {
-            string Text = TransLanguageManager.Instance.getTranslateText("BOY-ROOM_ALERT_2");
-            MasterPopUpManager.Instance.NoticePopUpOpen(Text);
+            string message = TransLanguageManager.Instance.getTranslateText("BOY-ROOM_ALERT_2");
+            MasterPopUpManager.Instance.NoticePopUpOpen(message);
             return;
         }
     }

@@ -9,11 +9,11 @@ public class HisRoomPopUp : BCLayer
     public UILabel[] itemName;
 
 
-    public void EnterBtnClick(int num)
+    public void EnterBtnClick(int boyIdx)
     {
         // The boy index is stored statically before the HisRoom scene is pushed, so that scene can
         // read it.
-        DataTable.hisRoomBoyIdx = num;
+        DataTable.hisRoomBoyIdx = boyIdx;
 
         
 

@@ -20,12 +20,12 @@ public class Illust : MonoBehaviour {
 	/// Clears the previous illustration so only one is shown at a time.
 	/// </summary>
 	public void setIllustPopUp(string resName, EventDelegate.Callback OnTouch){
-		AssetBundle temp = BundleManager.BundleLogic.getAssetBundle (BundleManager.BundleName.illust);
+		AssetBundle bundle = BundleManager.BundleLogic.getAssetBundle (BundleManager.BundleName.illust);
 		NGUITools.DestroyChildren (center.transform);
-		Transform tempIllust = Instantiate(temp.LoadAsset<GameObject> (resName + ".prefab").transform);
-		tempIllust.parent = center.transform;
-		tempIllust.localScale = new Vector3 (1f, 1f, 1f);
-		tempIllust.localPosition = new Vector3 (0f, 0f, 0f);
+		Transform illust = Instantiate(bundle.LoadAsset<GameObject> (resName + ".prefab").transform);
+		illust.parent = center.transform;
+		illust.localScale = new Vector3 (1f, 1f, 1f);
+		illust.localPosition = new Vector3 (0f, 0f, 0f);
 
 		OnScreenTouch = OnTouch;
 	}

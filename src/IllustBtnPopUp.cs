@@ -92,12 +92,12 @@ public class IllustBtnPopUp : BCLayer
         illustImage = bundle.LoadAsset<Sprite>(imgName + ".png");
         
         GameObject go = bundle.LoadAsset<GameObject>(imgName + ".prefab");
-        Transform temp = GameObject.Instantiate(go.transform);
+        Transform illust = GameObject.Instantiate(go.transform);
 
         // The prefab is placed under popup with scale and position reset, so it sits in that
         // panel's layout.
-        temp.parent = popup.transform;
-        temp.localScale = new Vector3(1f, 1f, 1f);
-        temp.localPosition = new Vector3(0f, 0f, 0f);
+        illust.parent = popup.transform;
+        illust.localScale = new Vector3(1f, 1f, 1f);
+        illust.localPosition = new Vector3(0f, 0f, 0f);
     }
 }

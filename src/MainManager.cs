@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class MainManager : BCScene {
-	BundleManager.BundleLogic bundleMa;
+	BundleManager.BundleLogic bundleLogic;
 	public UISprite soundBtn;
 
 	public GameObject[] DeActives;
@@ -14,7 +14,7 @@ public class MainManager : BCScene {
 	/// Bundle logic is recreated on language change so bundles for the new language are used.
 	/// </summary>
 	void Awake() {
-		bundleMa = new BundleManager.BundleLogic ();
+		bundleLogic = new BundleManager.BundleLogic ();
 	}
 
 	void OnEnable() {
@@ -26,7 +26,7 @@ public class MainManager : BCScene {
 	}
 
 	private void OnLanguageChange(TransLanguageManager.LanguageType language) {
-		bundleMa = new BundleManager.BundleLogic ();
+		bundleLogic = new BundleManager.BundleLogic ();
 	}
 
 	private static void ClosedAdFrontDel()
@@ -92,8 +92,8 @@ public class MainManager : BCScene {
 					BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_INSERT, SceneList.Main.ToString(), SceneList.MyRoom.ToString());
 					break;
 				case MyRoomManager.EndingState.Start:
-					MyRoomManager.MyRoomLogic managerER = new MyRoomManager.MyRoomLogic();
-					managerER.StartEnding();
+					MyRoomManager.MyRoomLogic myRoomLogic = new MyRoomManager.MyRoomLogic();
+					myRoomLogic.StartEnding();
 					break;
 				case MyRoomManager.EndingState.Select:
 					// EndingScene으로, 결말선택 씬으로
@@ -118,13 +118,13 @@ public class MainManager : BCScene {
 	public void StartBtnClicked() {
 		// The handler is added to a static event on every click, whether or not loading starts.
 		BundleManager.BundleLogic.OnCompleteLoad += StartGame;
-		if (bundleMa.CacheCheck ()) StartCoroutine (bundleMa.LoadBundles ());
+		if (bundleLogic.CacheCheck ()) StartCoroutine (bundleLogic.LoadBundles ());
 		AudioController.Play("e_button");
 	}
 
 	public void RecordBtnClicked() {
 		BundleManager.BundleLogic.OnCompleteLoad += GoRecord;
-		if (bundleMa.CacheCheck ()) StartCoroutine (bundleMa.LoadBundles ());
+		if (bundleLogic.CacheCheck ()) StartCoroutine (bundleLogic.LoadBundles ());
 		AudioController.Play("e_button");
 	}
 

@@ -26,16 +26,16 @@ public class depthSetting : MonoBehaviour {
 		addDepth(transform, dep);
 	}
 
-	void addDepth(Transform root, int mount)
+	void addDepth(Transform root, int amount)
 	{
 		UIWidget w = root.GetComponent<UIWidget>();
 		
 		if(w != null){
-			w.depth += mount;
+			w.depth += amount;
 		}
 
 		for(int i = 0; i < root.childCount; i++)
-			addDepth(root.GetChild(i), mount);
+			addDepth(root.GetChild(i), amount);
 	}
 	
 
