@@ -16,7 +16,7 @@ public class GoldEventPopUp : BCLayer {
     public static readonly int EventCount = 6;
 
     protected bool isSomeEvent = false;
-    public static bool IsTwitterAuntifivated = false;
+    public static bool IsTwitterAuthenticated = false;
 
     public UIButton[] Btns;
     public GameObject[] Golds;
@@ -202,7 +202,7 @@ public class GoldEventPopUp : BCLayer {
     {
         if (res.IsSucceeded)
         {
-            IsTwitterAuntifivated = true;
+            IsTwitterAuthenticated = true;
             
             // After the first authentication the share is retried, and this time it posts.
             shareTwitter();
@@ -226,7 +226,7 @@ public class GoldEventPopUp : BCLayer {
 
         // While the player is not authenticated, this call only starts authentication;
         // OnTwitterAuth then posts.
-        if (IsTwitterAuntifivated == false)
+        if (IsTwitterAuthenticated == false)
         {
             SPTwitter.Instance.AuthenticateUser();
         }
@@ -238,7 +238,7 @@ public class GoldEventPopUp : BCLayer {
 
     IEnumerator TwitterScreenShotSend(string message)
     {
-        if (IsTwitterAuntifivated == false)
+        if (IsTwitterAuthenticated == false)
         {
             SPTwitter.Instance.AuthenticateUser();
         }
@@ -260,7 +260,7 @@ public class GoldEventPopUp : BCLayer {
     }
     void TwitterSendImage(string message, Sprite Image)
     {
-        if (IsTwitterAuntifivated == false)
+        if (IsTwitterAuthenticated == false)
         {
             SPTwitter.Instance.AuthenticateUser();
         }

@@ -76,7 +76,7 @@ public class IllustBtnPopUp : BCLayer
     }
 
 
-    public void setIllustBtnPopUpPopUp(string resName
+    public void setIllustBtnPopUp(string resName
          , EventDelegate.Callback OnClose = null)
     {
         sns.InitWithImg(resName);

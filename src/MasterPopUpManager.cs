@@ -265,13 +265,13 @@ public class MasterPopUpManager : Singleton<MasterPopUpManager> {
 
 	public void IllustBtnPopUpOpen(string illustName, EventDelegate.Callback OnClose = null) {
 		IllustBtnPopUp pop = load<IllustBtnPopUp> ();
-		pop.setIllustBtnPopUpPopUp (illustName, OnClose);
+		pop.setIllustBtnPopUp (illustName, OnClose);
 		open (pop);
 	}
 
 	public void DateMinicutBtnPopUpOpen(string imgName) {
 		DateMinicutBtnPopUp pop = load<DateMinicutBtnPopUp> ();
-		pop.setIllustBtnPopUpPopUp (imgName);
+		pop.setIllustBtnPopUp (imgName);
 		open (pop);
 	}
 	#endregion

@@ -180,7 +180,7 @@ public class SNSImageShare : MonoBehaviour {
 	/// </summary>
 	protected virtual void OnTwitterAuth(TWResult res) {
 		if(res.IsSucceeded) {
-			GoldEventPopUp.IsTwitterAuntifivated = true;
+			GoldEventPopUp.IsTwitterAuthenticated = true;
 
 			shareTwit();
 		}
@@ -198,7 +198,7 @@ public class SNSImageShare : MonoBehaviour {
 	}
 
 	private void TwitterTextSend(string message) {
-		if(GoldEventPopUp.IsTwitterAuntifivated == false) {
+		if(GoldEventPopUp.IsTwitterAuthenticated == false) {
 			SPTwitter.Instance.AuthenticateUser();
 		} else {
 			SPTwitter.Instance.Post(message);
@@ -212,7 +212,7 @@ public class SNSImageShare : MonoBehaviour {
 	/// </summary>
 	protected IEnumerator TwitterScreenShotSend(string message) {
 		
-		if(GoldEventPopUp.IsTwitterAuntifivated == false) {
+		if(GoldEventPopUp.IsTwitterAuthenticated == false) {
 			SPTwitter.Instance.AuthenticateUser();
 		} else {
 			yield return new WaitForSeconds(0.1f);
@@ -237,7 +237,7 @@ public class SNSImageShare : MonoBehaviour {
 	/// Without authentication this only starts login; the post follows from OnTwitterAuth.
 	/// </summary>
 	private void TwitterSendImage(string message, Sprite Image) {
-		if(GoldEventPopUp.IsTwitterAuntifivated == false) {
+		if(GoldEventPopUp.IsTwitterAuthenticated == false) {
 			SPTwitter.Instance.AuthenticateUser();
 		} else {
 			Texture2D tex = Image.texture;

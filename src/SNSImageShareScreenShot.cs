@@ -12,7 +12,7 @@ public class SNSImageShareScreenShot : SNSImageShare {
 	/// Unauthenticated taps only start login. The screenshot is taken after OnTwitterAuth succeeds.
 	/// </summary>
 	public override void twitBtnClicked() {
-		if (GoldEventPopUp.IsTwitterAuntifivated == false) {
+		if (GoldEventPopUp.IsTwitterAuthenticated == false) {
 			SPTwitter.Instance.AuthenticateUser();
 		} else if (twitBtnLock == false) {
 			twitBtnLock = true;
@@ -57,7 +57,7 @@ public class SNSImageShareScreenShot : SNSImageShare {
 	/// </summary>
 	protected override void OnTwitterAuth(TWResult res) {
 		if(res.IsSucceeded) {
-			GoldEventPopUp.IsTwitterAuntifivated = true;
+			GoldEventPopUp.IsTwitterAuthenticated = true;
 			
 			StartCoroutine("screenShot");
 		}

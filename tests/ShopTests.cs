@@ -20,7 +20,7 @@ namespace Tests
 			var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
 			foreach (var t in new[] { typeof(GoldManager), typeof(BecomeVideoAds), typeof(BecomeOfferwallAds), typeof(PaymentWallManager) })
 				foreach (var f in t.GetFields(flags).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType))) f.SetValue(null, null);
-			GoldEventPopUp.IsTwitterAuntifivated = false;
+			GoldEventPopUp.IsTwitterAuthenticated = false;
 			return new Play();
 		}
 
