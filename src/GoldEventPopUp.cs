@@ -258,7 +258,7 @@ public class GoldEventPopUp : BCLayer {
             SPTwitter.Instance.Post(message, tex);
         }
     }
-    void TwitterSendImage(string message, Sprite Image)
+    void TwitterSendImage(string message, Sprite image)
     {
         if (IsTwitterAuthenticated == false)
         {
@@ -266,7 +266,7 @@ public class GoldEventPopUp : BCLayer {
         }
         else
         {
-            Texture2D texture = Image.texture;
+            Texture2D texture = image.texture;
             texture.Apply();
 
             //from image

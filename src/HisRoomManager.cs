@@ -29,8 +29,8 @@ public class HisRoomManager : BCScene {
 
         public HisRoomLogic() {}
 
-        public HisRoomLogic(int _BoyIdx) {
-            BoyIdx = _BoyIdx;
+        public HisRoomLogic(int boyIdx) {
+            BoyIdx = boyIdx;
 
             var boyItemInfoList = XmlParser.Read<boyItemInfo>(ItemInfoXmlPath);
             // Each XML row holds exactly the two item IDs for one character.
@@ -42,7 +42,7 @@ public class HisRoomManager : BCScene {
 
             // Indexed by character; an index of 5 or more throws IndexOutOfRangeException here.
             string[] hisroombg = new string[] { "bg_21", "bg_23", "bg_24", "bg_25", "bg_26" };
-            bg = hisroombg[_BoyIdx];
+            bg = hisroombg[boyIdx];
         }
 
         /// <summary>
@@ -214,9 +214,9 @@ public class HisRoomManager : BCScene {
         boyObj.localPosition = new Vector3(0f, 0f, 0f);
         boyObj.gameObject.SetActive(true);
 
-        string name = TransLanguageManager.Instance.getTranslateText(TranslateKey.BoyFriendlyNamesKey[boyIdx]);
+        string boyName = TransLanguageManager.Instance.getTranslateText(TranslateKey.BoyFriendlyNamesKey[boyIdx]);
         string format = TransLanguageManager.Instance.getTranslateText("BOY-ROOM");
-        roomTitle.text = string.Format(format, name);
+        roomTitle.text = string.Format(format, boyName);
 
         // Random.Range with ints excludes the upper bound, so this yields 0 or 1.
         int mentIdx = UnityEngine.Random.Range(0, mentCount);
@@ -281,11 +281,11 @@ public class HisRoomManager : BCScene {
             BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_REPLACE, SceneList.Story.ToString(), param);
         });
 
-        var param_ = new Dictionary<string, object> {
+        var coverParam = new Dictionary<string, object> {
             { "CoverData", storyCoverData }
         };
 
-        BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_PUSH, SceneList.StoryCover.ToString(), param_);
+        BCSceneManager.Instance.Action(BCSceneManager.ACTION.ACTION_PUSH, SceneList.StoryCover.ToString(), coverParam);
 
         AudioController.Play("e_button");
     }

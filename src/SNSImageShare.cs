@@ -236,11 +236,11 @@ public class SNSImageShare : MonoBehaviour {
 	/// <summary>
 	/// Without authentication this only starts login; the post follows from OnTwitterAuth.
 	/// </summary>
-	private void TwitterSendImage(string message, Sprite Image) {
+	private void TwitterSendImage(string message, Sprite image) {
 		if(GoldEventPopUp.IsTwitterAuthenticated == false) {
 			SPTwitter.Instance.AuthenticateUser();
 		} else {
-			Texture2D tex = Image.texture;
+			Texture2D tex = image.texture;
 			tex.Apply();
 			SPTwitter.Instance.Post(message, tex);
 			Destroy(tex);
