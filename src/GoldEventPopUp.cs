@@ -266,11 +266,11 @@ public class GoldEventPopUp : BCLayer {
         }
         else
         {
-            Texture2D texture = image.texture;
-            texture.Apply();
+            Texture2D tex = image.texture;
+            tex.Apply();
 
             //from image
-            SPTwitter.Instance.Post(message, texture);
+            SPTwitter.Instance.Post(message, tex);
         }
     }
 
